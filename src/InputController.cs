@@ -1,0 +1,30 @@
+using Heist;
+using Heist.UI;
+using UnityEngine;
+
+namespace Heist
+{
+	/// <summary>
+	/// Number keys 1, 2 and 3 pick the Normal, Fast and Fastest time stages.
+	/// </summary>
+	public class InputController : Manager<InputController>
+	{
+		void Update()
+		{
+			if(Input.GetKeyDown(KeyCode.Alpha1))
+			{
+				Manager<PrepLogic>.Instance.SetCurrentTimeStage(PrepLogic.TimeStages.Normal);
+			}
+
+			if(Input.GetKeyDown(KeyCode.Alpha2))
+			{
+				Manager<PrepLogic>.Instance.SetCurrentTimeStage(PrepLogic.TimeStages.Fast);
+			}
+
+			if(Input.GetKeyDown(KeyCode.Alpha3))
+			{
+				Manager<PrepLogic>.Instance.SetCurrentTimeStage(PrepLogic.TimeStages.Fastest);
+			}
+		}
+	}
+}

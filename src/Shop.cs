@@ -1,0 +1,206 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Heist
+{
+    /// <summary>
+    /// Item shop: shows the location's items three per page and enables Buy only when the cost is
+    /// strictly below current money.
+    /// </summary>
+    public class Shop : Manager<Shop>
+    {
+        private GameObject shopPanel;
+
+        private Item[] itemsOnSale; //Items to be placed in shop
+        
+        private GameObject[] itemPanels = new GameObject[3];
+
+        private Button[] buyButtons = new Button[3];
+
+        private int numberOfItems = 14;
+        /// <summary>
+        /// Items per page; must match the three itemPanels and buyButtons slots.
+        /// </summary>
+        private int numberOfRecruitsPerPage = 3;
+        private int currentPage = 1;
+
+        // Use this for initialization
+        void Start()
+        {
+            // The panel references are cached before CloseShop deactivates this object.
+            shopPanel = ((Transform)base.transform.Find("ShopIndependentGraphics/InfoBackground/ItemGraphics")).gameObject; 
+
+            for (int i = 0; i < numberOfRecruitsPerPage; i++)
+            {
+                string gameObjectID = "ItemInformationCard" + (i).ToString();
+                itemPanels[i] = ((Transform)shopPanel.transform.Find(gameObjectID)).gameObject;
+                buyButtons[i] = ((Transform)itemPanels[i].transform.Find("BuyEquipmentButton")).GetComponent<Button>();
+            }
+
+            itemPanels[0] = ((Transform)shopPanel.transform.Find("ItemInformationCard0")).gameObject;
+            itemPanels[1] = ((Transform)shopPanel.transform.Find("ItemInformationCard1")).gameObject;
+            itemPanels[2] = ((Transform)shopPanel.transform.Find("ItemInformationCard2")).gameObject;
+
+            ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+
+            // The shop starts hidden until OpenShop is called.
+            CloseShop();
+        }
+
+        public void CloseShop()
+        {
+            base.gameObject.SetActive(false);
+        }
+
+
+        /// <summary>
+        /// Resets to page 1 each time it opens. The first-page loop indexes items 0 to 2 directly,
+        /// so it needs at least three items.
+        /// </summary>
+        public void OpenShop(Item[] itemsFromLocation)
+        {
+            base.gameObject.SetActive(true);
+            itemsOnSale = itemsFromLocation;
+
+            numberOfItems = itemsOnSale.Length;
+            currentPage = 1;
+
+            ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+            
+            // NextPageButton is only enabled here; with three or fewer items it keeps its previous
+            // state.
+            if(itemsOnSale.Length > 3)
+            {
+                ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = true;
+            }
+
+            for (int i = 0; i < numberOfRecruitsPerPage; i++)
+            {
+                itemPanels[i].SetActive(true);
+                Manager<EquipmentLoader>.Instance.DisplayItem(itemPanels[i].transform, itemsOnSale[i]);
+                // A strict comparison: an item costing exactly the player's money stays disabled.
+                if (itemsOnSale[i].cost < Manager<PlayerResources>.Instance.GetMoney())
+                {
+                    ((Selectable)buyButtons[i]).interactable = true;
+                }
+                else
+                {
+                    ((Selectable)buyButtons[i]).interactable = false;
+                }
+
+            }
+        }
+
+
+        /// <summary>
+        /// There is no bound check; it relies on NextPageButton being disabled on the last page.
+        /// </summary>
+        public void ShowNextPage()
+        {
+            ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = true;
+
+            int position = 0;
+            currentPage++;
+
+            for (int i = numberOfRecruitsPerPage * currentPage - numberOfRecruitsPerPage; i < numberOfRecruitsPerPage * currentPage; i++)
+            {
+
+                if (i > itemsOnSale.Length - 1)
+                {
+                    itemPanels[position].SetActive(false);
+                    position++;
+                    continue;
+                }
+
+                Manager<EquipmentLoader>.Instance.DisplayItem(itemPanels[position].transform, itemsOnSale[i]);
+                itemPanels[position].SetActive(true);
+                if (itemsOnSale[i].cost < Manager<PlayerResources>.Instance.GetMoney())
+                {
+                    ((Selectable)buyButtons[position]).interactable = true;
+                }
+                else
+                {
+                    ((Selectable)buyButtons[position]).interactable = false;
+                }
+                    position++;
+               
+
+            }
+
+            //Last page check
+            if ((currentPage * numberOfRecruitsPerPage) >= numberOfItems)
+            {
+                ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = false;
+            }
+        }
+        public void ShowPrevPage()
+        {
+            ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = true;
+
+            // Previous pages are always full, so the panels are refilled from right to left with
+            // none hidden.
+            int position = 2;
+            currentPage--;
+
+            for (int i = numberOfRecruitsPerPage * currentPage - 1; i >= numberOfRecruitsPerPage * currentPage - numberOfRecruitsPerPage; i--)
+            {
+
+                Manager<EquipmentLoader>.Instance.DisplayItem(itemPanels[position].transform, itemsOnSale[i]);
+                itemPanels[position].SetActive(true);
+                if (itemsOnSale[i].cost < Manager<PlayerResources>.Instance.GetMoney())
+                {
+                    ((Selectable)buyButtons[position]).interactable = true;
+                }
+                else
+                {
+                    ((Selectable)buyButtons[position]).interactable = false;
+                }
+                position--;
+
+            }
+
+            //First Page check
+            if (currentPage == 1)
+            {
+                ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+            }
+        }
+
+
+        /// <summary>
+        /// panelPosition is 0-based here, unlike RecruitButton; panel 0 on page 2 buys item 3.
+        /// </summary>
+        public void BuyItemButton(int panelPosition)
+        {
+            int charPosition = panelPosition + currentPage * numberOfRecruitsPerPage - numberOfRecruitsPerPage;
+            
+            Manager<PlayerResources>.Instance.AddItemToInventory(itemsOnSale[charPosition]);
+            // Affordability is not checked again here; it relies on the button having been
+            // disabled.
+            Manager<PlayerResources>.Instance.ChangeMoney(-itemsOnSale[charPosition].cost);
+
+            // Re-evaluates every Buy button on the page against the reduced money. On a short last
+            // page it returns at the first empty slot.
+            for (int i = 0; i < numberOfRecruitsPerPage; i++)
+            {
+                int thisPosition = i + currentPage * numberOfRecruitsPerPage - numberOfRecruitsPerPage;
+                if (thisPosition > itemsOnSale.Length - 1)
+                {
+                    return;
+                }
+
+                if (itemsOnSale[thisPosition].cost < Manager<PlayerResources>.Instance.GetMoney())
+                {
+                    ((Selectable)buyButtons[i]).interactable = true;
+                }
+                else
+                {
+                    ((Selectable)buyButtons[i]).interactable = false;
+                }
+
+            }
+            Debug.Log("Done buying shit");
+        }
+
+    }
+}

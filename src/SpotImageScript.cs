@@ -1,0 +1,46 @@
+using UnityEngine;
+using Heist;
+
+
+
+
+/// <summary>
+/// Chooses the map icon from which spot component is on the object.
+/// </summary>
+public class SpotImageScript : MonoBehaviour
+{
+    private Sprite BuySprite;
+    private Sprite RobSprite;
+
+    public SpriteRenderer sr;
+	// Use this for initialization
+	void Start ()
+    {
+       RobSpot SpotType = gameObject.GetComponent<RobSpot>();
+       BuyEquipmentSpot SpotTypeB = gameObject.GetComponent<BuyEquipmentSpot>();
+
+        if (SpotType != null)
+        {
+
+            RobSprite = Resources.Load<Sprite>("PlacesImages/brokenhouse-square");
+            sr.sprite = RobSprite;
+        }
+
+
+        // If both components exist, the shop icon wins because it is set last.
+        if (SpotTypeB != null)
+        {
+
+            BuySprite = Resources.Load<Sprite>("PlacesImages/shop-square");
+            sr.sprite = BuySprite;
+        }
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+	
+	}
+
+
+}
