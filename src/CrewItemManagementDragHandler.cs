@@ -6,7 +6,7 @@ namespace Heist {
 	/// <summary>
 	/// Drags inventory and equipped item icons, and shows the item info popup on hover.
 	/// </summary>
-	public class CrewItemManagementDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerEnterHandler, IPointerExitHandler {
+	public class CrewItemManagementDragHandler : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerEnterHandler, IPointerExitHandler, IDropHandler {
 
 
 		/// <summary>
@@ -57,11 +57,23 @@ namespace Heist {
 
 	     public void OnEndDrag (PointerEventData eventData) {
 			currentObjectBeingDragged = null;
-			// The icon always snaps back; any swap happens through SwitchItems.
+			// The icon always snaps back; a swap happens through OnDrop on the slot below.
 			transform.position = startingPosition;
 			GetComponent<Image>().raycastTarget = true;
 			transform.localScale = startingScale;
 	     }
+
+		/// <summary>
+		/// An inventory item dropped here trades places with this slot's item.
+		/// </summary>
+		public void OnDrop(PointerEventData eventData) {
+			CrewItemManagementDragHandler dragged = currentObjectBeingDragged;
+			if (dragged == null || dragged == this || Manager<FindItem>.Instance.IsItemFromRecruit(dragged.gameObject)) return;
+			Item itemFromHere;
+			SwitchItems(Manager<FindItem>.Instance.FindItemFromRecruitOrInventory(dragged.gameObject), out itemFromHere);
+			dragged.SwitchItems(itemFromHere, out itemFromHere);
+			Manager<ShadyBookCrewManagement>.Instance.OpenCrewManagement();
+		}
 
 		public void OnPointerEnter(PointerEventData eventData) {
 			Item item = Manager<FindItem>.Instance.FindItemFromRecruitOrInventory(gameObject);

@@ -32,6 +32,7 @@ namespace Heist
         void Start()
         {
             FindDistricts(4);
+            Manager<PrepLogic>.Instance.AddSystemTimeDependentAction(this);
         }
 
         /// <summary>

@@ -63,6 +63,13 @@ namespace Heist {
             }
         }
 
+        /// <summary>
+        /// A click on the object opens or closes its menu.
+        /// </summary>
+        void OnMouseDown() {
+            ShowMenu();
+        }
+
         public virtual void SetupInteractionMenu() {
         }
     }

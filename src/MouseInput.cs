@@ -146,7 +146,7 @@ namespace Heist
                 if (Manager<RecruitController>.Instance.GetRecruitFromID(dragDrop.recruitID) == null)
                 {
                 }
-                else if (Manager<RecruitController>.Instance.GetRecruitFromID(dragDrop.recruitID).CurrentState == Enums.RecruitState.Hired)
+                else if (Manager<RecruitController>.Instance.GetRecruitFromID(dragDrop.recruitID).CurrentState == RecruitState.Normal)
                 {
                 }
 
@@ -164,7 +164,7 @@ namespace Heist
             if (Manager<RecruitController>.Instance.GetRecruitFromID(dragDrop.recruitID) == null)
             {
             }
-            else if (Manager<RecruitController>.Instance.GetRecruitFromID(dragDrop.recruitID).CurrentState == Enums.RecruitState.Hired)
+            else if (Manager<RecruitController>.Instance.GetRecruitFromID(dragDrop.recruitID).CurrentState == RecruitState.Normal)
             {
             }
         }

@@ -234,8 +234,8 @@ namespace Heist
         /// </summary>
         private void SendMinuteDoneCommand()
         {
-            // Each registered action gets one TimeStep per game minute. Finished ones are removed
-            // from currentTimeActions only.
+            // Each registered action gets one TimeStep per game minute. Finished ones leave the
+            // list they were registered in.
             if (currentTimeActions.Count != 0 || systemTimeActions.Count != 0)
             {
                 List<ITimeAction> finishedActions = new List<ITimeAction>();
@@ -258,6 +258,7 @@ namespace Heist
                     foreach (ITimeAction finishedAction in finishedActions)
                     {
                         currentTimeActions.Remove(finishedAction);
+                        systemTimeActions.Remove(finishedAction);
                     }
                 }
 
@@ -301,7 +302,7 @@ namespace Heist
                 {
                     foreach(ITimeAction finishedAction in finishedActions)
                     {
-                        currentTimeActions.Remove(finishedAction);
+                        systemTimeActions.Remove(finishedAction);
                     }
                 }
             }

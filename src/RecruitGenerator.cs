@@ -34,7 +34,7 @@ namespace Heist {
             protected override void onAwake() {
                 femaleFirstNames = CSVUtilities.stringToArr(((TextAsset)Resources.Load("CSVs/FemaleFirstNamesCSV")).text);
                 maleFirstNames = CSVUtilities.stringToArr(((TextAsset)Resources.Load("CSVs/MaleFirstNamesCSV")).text);
-                lastNames = CSVUtilities.stringToArr(((TextAsset)Resources.Load("CSVs/MaleFirstNamesCSV")).text);
+                lastNames = CSVUtilities.stringToArr(((TextAsset)Resources.Load("CSVs/LastNamesCSV")).text);
                 nicknames = CSVUtilities.stringToArr(((TextAsset)Resources.Load("CSVs/NicknamesCSV")).text);
                 occupations = CSVUtilities.csvTo2dArray(((TextAsset)Resources.Load("CSVs/OccupationsCSV")).text);
 

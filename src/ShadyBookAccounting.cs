@@ -30,6 +30,7 @@ namespace Heist
 
         public void Instantiate()
         {
+            accountingPanel = transform.Find("ShadybookIndependentGraphics/InfoBackground/AccountingGraphics").gameObject;
         }
 
         private void UpdateColumn(int column, int week)
@@ -81,6 +82,7 @@ namespace Heist
 
         public void OpenAccounting()
         {
+            accountingPanel.SetActive(true);
             UpdateCurrentMoney();
             UpdateAccounts();
         }

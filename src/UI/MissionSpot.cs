@@ -103,6 +103,7 @@ namespace Heist.UI {
 
 		private void recolorSpot (Mission target) {
 			greyOut.gameObject.SetActive(false);
+			missionOver = true;
 		}
 
 		private void deregister (Mission target) {

@@ -24,6 +24,7 @@ namespace Heist.UI {
 
         public void Show (String message, Transform at, Action callback) {
             gameObject.SetActive(true);
+            GetComponentInChildren<Text>().text = message;
             // Selecting the modal sends keyboard submit to it rather than the panel underneath.
             eventSystem.SetSelectedGameObject(gameObject);
             // Reparenting and zeroing the anchored position centre the modal on the given marker's

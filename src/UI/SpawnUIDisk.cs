@@ -22,7 +22,7 @@ namespace Heist.UI
         public void OnPointerDown(PointerEventData eventData)
         {
             // Only idle recruits can be dragged onto missions.
-            if (Manager<RecruitController>.Instance.GetRecruitFromID(ui.Target.ID).CurrentState == RecruitState.Idle)
+            if (Manager<RecruitController>.Instance.GetRecruitFromID(ui.Target.ID).CurrentState == RecruitState.Normal)
             {
                 holding = true;
             }

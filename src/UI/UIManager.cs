@@ -46,9 +46,13 @@ namespace Heist.UI
             charUIDisks[position] = trans;
         }
 
+        /// <summary>
+        /// The recruit's disk while it is shown, otherwise null.
+        /// </summary>
         public RectTransform GetTransformOfUIDisks(int recruitNumber)
         {
-            return charUIDisks[recruitNumber];
+            GameObject disk = GetAlreadyActiveDisk(recruitNumber);
+            return disk != null && disk.activeInHierarchy ? disk.GetComponent<RectTransform>() : null;
         }
 
 
