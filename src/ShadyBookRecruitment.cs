@@ -329,8 +329,8 @@ namespace Heist
             //Portrait
             ((Transform)recruitPanel.Find("portrait")).GetComponent<UI.PortraitElement>().UpdateElement(recruit);
             ((Transform)recruitPanel.Find("Brawl")).GetComponent<Text>().text = recruit.Stats.Brawl.ToString();
-            ((Transform)recruitPanel.Find("Stealth")).GetComponent<Text>().text = recruit.Stats.Tech.ToString();
-            ((Transform)recruitPanel.Find("Brains")).GetComponent<Text>().text = recruit.Stats.Stealth.ToString();
+            ((Transform)recruitPanel.Find("Stealth")).GetComponent<Text>().text = recruit.Stats.Stealth.ToString();
+            ((Transform)recruitPanel.Find("Brains")).GetComponent<Text>().text = recruit.Stats.Tech.ToString();
             ((Transform)recruitPanel.Find("REP")).GetComponent<Text>().text = recruit.Stats.REP.ToString();
             ((Transform)recruitPanel.Find("WeeklyCost")).GetComponent<Text>().text = ((int)recruit.WeeklyCost).ToString();
             ((Transform)recruitPanel.Find("SignOn")).GetComponent<Text>().text = recruit.InitialCost.ToString();

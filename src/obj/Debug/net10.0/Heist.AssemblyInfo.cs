@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Heist")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+dfee860ecdbc2008828e893e3d4f91f56c03b394")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+1fda044282bb37b11ad2bcbeefd170cf088663c4")]
 [assembly: System.Reflection.AssemblyProductAttribute("Heist")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Heist")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
