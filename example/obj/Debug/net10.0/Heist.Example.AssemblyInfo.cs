@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Heist.Example")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+1fda044282bb37b11ad2bcbeefd170cf088663c4")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+520e888a80046bf3c9c49642983059cf2f0ee31c")]
 [assembly: System.Reflection.AssemblyProductAttribute("Heist.Example")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Heist.Example")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
