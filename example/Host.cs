@@ -22,6 +22,8 @@ namespace Heist.Example
         {
             this.output = output;
             SceneBuilder.Build(tutorial);
+            // The pointer rests mid-screen, away from the edges that pan the camera.
+            Engine.MoveMouse(Screen.width / 2, Screen.height / 2);
             Run(1);
         }
 
