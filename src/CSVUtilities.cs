@@ -19,10 +19,6 @@ namespace Heist
 
         public static string firstCharToLower(string text)
         {
-            if (string.IsNullOrEmpty(text))
-            {
-                return text;
-            }
             return char.ToLower(text[0]) + text.Substring(1);
         }
     }
