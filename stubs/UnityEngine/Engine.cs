@@ -338,9 +338,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component from && !(from is Transform)) CopySerializedFields(from, (Component)pair.Value, map);
             }
-            roots.Remove(copy);
-            copy.transform.parent = null;
-            if (parent is null) roots.Add(copy); else copy.transform.SetParent(parent, false);
+            if (!(parent is null)) copy.transform.SetParent(parent, false);
             if (position.HasValue) copy.transform.position = position.Value;
             if (copy.activeInHierarchy)
             {
@@ -369,7 +367,6 @@ namespace UnityEngine
             foreach (Transform child in source.transform.children)
             {
                 GameObject childCopy = CopyTree(child.gameObject, map);
-                roots.Remove(childCopy);
                 childCopy.transform.SetParent(copy.transform, false);
             }
             return copy;
