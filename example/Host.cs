@@ -188,14 +188,21 @@ namespace Heist.Example
             }
         }
 
-        /// <summary>What a layout group does in the scene: the crew cards stand in a column.</summary>
+        /// <summary>What a layout group and anchors do in the scene: the shown crew cards stand in a
+        /// column, and a modal on the canvas itself stands at the screen's centre.</summary>
         void Layout()
         {
-            Transform cards = Resolve(SceneBuilder.CardsPath).transform;
-            for (int i = 0; i < cards.childCount; i++)
+            List<Transform> cards = Children(Resolve(SceneBuilder.CardsPath)).Where(c => c.gameObject.activeSelf).ToList();
+            for (int i = 0; i < cards.Count; i++)
             {
-                ((RectTransform)cards.GetChild(i)).anchoredPosition = new Vector2(110, 820 - 130 * i);
+                ((RectTransform)cards[i]).anchoredPosition = new Vector2(110, 820 - 130 * i);
+            }
+            foreach (Transform modal in Children(Resolve("Canvas")).Where(c => c.GetComponent<Heist.UI.Modal>() != null))
+            {
+                ((RectTransform)modal).anchoredPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             }
         }
+
+        static IEnumerable<Transform> Children(GameObject go) => Enumerable.Range(0, go.transform.childCount).Select(go.transform.GetChild);
     }
 }

@@ -227,25 +227,41 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Mission_outcome_comes_after_the_modal_is_dismissed()
+        public void Mission_outcomes_come_after_each_missions_modal_is_dismissed_when_two_run_side_by_side()
         {
-            Start();
-            Recruit recruit = Hire();
-            Mission mission = SendToFirstMission(recruit);
-            GameObject marker = ActiveMarkers()[0];
-            Click(Details + "GoButton");
-            RunUntil(() => marker.transform.Find("Modal(Clone)") != null && marker.transform.Find("Modal(Clone)").gameObject.activeSelf);
-            Assert.Equal("Mission: " + mission.Name + " complete!", marker.transform.Find("Modal(Clone)/Message").GetComponent<Text>().text);
-            int money = PlayerResources.Instance.GetMoney();
-            Click(PathOf(marker) + "/Modal(Clone)/DismissButton");
+            for (int seed = 1; seed <= 10; seed++)
+            {
+                Start(seed: seed);
+                Recruit[] crew = { Hire(0), Hire(1) };
+                var launched = new System.Collections.Generic.Dictionary<GameObject, Mission>();
+                for (int i = 0; i < 2; i++)
+                {
+                    Mission mission = SendToFirstMission(crew[i], i);
+                    launched[ActiveMarkers()[i]] = mission;
+                    Click(Details + "GoButton");
+                }
+                while (launched.Count > 0)
+                {
+                    Transform modal = null;
+                    RunUntil(() => (modal = launched.Keys.Select(m => m.transform.Find("Modal(Clone)")).FirstOrDefault(t => t != null && t.gameObject.activeSelf)) != null);
+                    GameObject marker = modal.parent.gameObject;
+                    Mission mission = launched[marker];
+                    launched.Remove(marker);
+                    Assert.Equal("Mission: " + mission.Name + " complete!", modal.Find("Message").GetComponent<Text>().text);
+                    int money = PlayerResources.Instance.GetMoney();
+                    Click(PathOf(modal.gameObject) + "/DismissButton");
 
-            Assert.True(Shown("Canvas/OutcomeReport/Panel"));
-            Assert.Equal(mission.Name, Text("Canvas/OutcomeReport/Panel/MissionName"));
-            Assert.False(marker.activeSelf);
-            if (Text("Canvas/OutcomeReport/Panel/Result").Contains("Success"))
-                Assert.Equal(money + mission.RewardMoney, PlayerResources.Instance.GetMoney());
-            else
-                Assert.True(recruit.Heat >= 20 || recruit.CurrentState == RecruitState.Dead);
+                    Assert.True(Shown("Canvas/OutcomeReport/Panel"));
+                    Assert.Equal(mission.Name, Text("Canvas/OutcomeReport/Panel/MissionName"));
+                    Assert.False(marker.activeSelf);
+                    Assert.Equal(money + (Text("Canvas/OutcomeReport/Panel/Result").Contains("Success") ? mission.RewardMoney : 0), PlayerResources.Instance.GetMoney());
+                    Click("Canvas/OutcomeReport/Panel/CloseButton");
+                }
+                Assert.All(crew, r => Assert.NotEqual(RecruitState.Busy, r.CurrentState));
+                host.Run(1000);
+                Assert.DoesNotContain(ActiveMarkers(), m => m.transform.Find("Modal(Clone)") is Transform t && t.gameObject.activeSelf);
+                Assert.Empty(Engine.Errors);
+            }
         }
 
         [Fact]
@@ -320,9 +336,10 @@ namespace Heist.Tests
             host.Run(1);
             Assert.Equal(0, At("Canvas/RadialMenuSpawner").transform.childCount);
 
-            RunUntil(() => Engine.Roots.Any(r => r.name == "Modal(Clone)" && r.activeSelf));
-            Assert.Equal("Robbing done, boss!", Text("Modal(Clone)/Message"));
-            Click("Modal(Clone)/DismissButton");
+            RunUntil(() => At("Canvas").transform.Find("Modal(Clone)") is Transform modal && modal.gameObject.activeSelf);
+            Assert.Equal(new Vector3(960, 540, 0), At("Canvas/Modal(Clone)").transform.position);
+            Assert.Equal("Robbing done, boss!", Text("Canvas/Modal(Clone)/Message"));
+            Click("Canvas/Modal(Clone)/DismissButton");
             Assert.True(Shown("Canvas/OutcomeDisplay"));
             Assert.Equal("Robbing", Text("Canvas/OutcomeDisplay/Input/ActionPerformed"));
             Assert.Equal(recruit.Name.Nickname, Text("Canvas/OutcomeDisplay/Input/RecruitName"));
@@ -338,8 +355,8 @@ namespace Heist.Tests
             BuyEquipmentSpot spot = Enumerable.Range(0, 4).SelectMany(i => DistrictController.Instance.GetDistrictFromID(i).transform.children())
                 .Select(t => t.GetComponent<BuyEquipmentSpot>()).First(s => s != null && s.isActiveAndEnabled);
             spot.BuyEquipmentWithRecruit(recruit);
-            RunUntil(() => Engine.Roots.Any(r => r.name == "Modal(Clone)" && r.activeSelf));
-            Click("Modal(Clone)/DismissButton");
+            RunUntil(() => At("Canvas").transform.Find("Modal(Clone)") is Transform modal && modal.gameObject.activeSelf);
+            Click("Canvas/Modal(Clone)/DismissButton");
 
             const string items = "Canvas/Shop/ShopIndependentGraphics/InfoBackground/ItemGraphics/";
             Assert.True(Shown("Canvas/Shop"));

@@ -83,12 +83,12 @@ namespace Heist.Tests
             Assert.Fail("the condition never held");
         }
 
-        /// <summary>Shows the first mission, opens its details and drags the recruit's card onto a slot.</summary>
-        protected Mission SendToFirstMission(Recruit recruit)
+        /// <summary>Shows the marker-th mission, opens its details and drags the recruit's card onto a slot.</summary>
+        protected Mission SendToFirstMission(Recruit recruit, int marker = 0)
         {
             host.Key(KeyCode.Alpha3);
-            RunUntil(() => ActiveMarkers().Count > 0);
-            Click(PathOf(ActiveMarkers()[0]));
+            RunUntil(() => ActiveMarkers().Count > marker);
+            Click(PathOf(ActiveMarkers()[marker]));
             int card = RecruitController.Instance.PlayerRoster.IndexOf(recruit);
             host.Drag(SceneBuilder.CardsPath + "/CharacterCard(Clone)[" + card + "]", Details + "Slot0");
             return recruit.CurrentState == RecruitState.Normal ? MissionOnDetails() : null;

@@ -24,13 +24,14 @@ namespace Heist.UI {
 
         public void Show (String message, Transform at, Action callback) {
             gameObject.SetActive(true);
-            GetComponentInChildren<Text>().text = message;
             // Selecting the modal sends keyboard submit to it rather than the panel underneath.
             eventSystem.SetSelectedGameObject(gameObject);
             // Reparenting and zeroing the anchored position centre the modal on the given marker's
             // anchor.
             transform.SetParent(at);
             transform.anchoredPosition = Vector2.zero;
+            // Set once reparented: under a hidden marker the message would not be found.
+            GetComponentInChildren<Text>().text = message;
             onDismissed = callback;
         }
 

@@ -70,7 +70,8 @@ namespace Heist.UI
         public void DisplayModal(string message, Transform at, Action callback)
         {
             Modal modal = FindModalOrAdd();
-            modal.Show(message, at, callback);
+            // Without a place to show it at, the modal shows on the canvas.
+            modal.Show(message, at != null ? at : canvasParent, callback);
         }
 
         /// <summary>
