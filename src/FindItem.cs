@@ -34,7 +34,7 @@ namespace Heist {
 	}
 
 	private void ChangeItemFromRecruit(GameObject fromThis, Item toThis) {
-		Manager<RecruitController>.Instance.GetRecruitFromID(FindRecruitNumber(fromThis)).Items.EquipedItems[FindItemNumberFromRecruit(fromThis)] = toThis;
+		Manager<RecruitController>.Instance.GetRecruitFromID(FindRecruitNumber(fromThis)).Items.EquipItemToSlot(toThis, FindItemNumberFromRecruit(fromThis));
 	}
 
 	private void ChangeItemFromInventory(GameObject fromThis, Item toThis) {

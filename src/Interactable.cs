@@ -54,7 +54,8 @@ namespace Heist {
         /// </summary>
         public void ShowMenu() {
 
-            if (!show) {
+            // The menu may be gone already: a button or another spot's menu destroys it.
+            if (!show || rm == null) {
                 rm = Manager<RadialMenuSpawner>.Instance.SpawnMenu(this);
                 show = true;
             } else if(rm.selected == null) {

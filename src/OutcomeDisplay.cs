@@ -120,7 +120,7 @@ namespace Heist
             recruitState.text = state;
 
             // SPOTS
-            preparedness.text = actionSpot.preparedness.ToString() + SetupInt(prepared);
+            preparedness.text = (actionSpot.preparedness - prepared).ToString() + SetupInt(prepared);
 
             // DISTRICT
             districtSecurity.text = ((Manager<DistrictController>.Instance.GetDistrictFromID(districtID).GetSecurityLevel() - security)).ToString() + SetupInt(security);

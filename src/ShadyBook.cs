@@ -57,7 +57,7 @@ namespace Heist
             // Pausing stops FixedUpdate from stepping time or actions while the book is shown.
             Manager<PrepLogic>.Instance.isPaused = true;
             Manager<ShadyBookAccounting>.Instance.OpenAccounting();
-            Manager<ShadyBookRecruitment>.Instance.OpenRecruitment();
+            OpenRecruitment();
         }
 
         public void CloseShadyBook()

@@ -100,6 +100,9 @@ namespace Heist
             // currentPage is kept between openings.
             recruitList = Manager<RecruitController>.Instance.PlayerRoster.ToArray();
             crewManagementPanel.SetActive(true);
+            // The page buttons follow the same rules as ShowNextPage and ShowPrevPage.
+            nextButton.interactable = currentPage * numberOfRecruitsPerPage < recruitList.Length;
+            prevButton.interactable = currentPage > 1;
             UpdateRecruits();
             UpdateInventory();
         }

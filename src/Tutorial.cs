@@ -110,6 +110,8 @@ namespace Heist
 			// stop running on this object.
 			if (!Manager<PrepLogic>.Instance.isTutorial)
 			{
+				// The script stands at its end, so a later Next ends the game as after the tutorial.
+				currentStep = 36;
 				waitForWeeklyExpenses = false;
 				base.gameObject.SetActive(false);
 				return;

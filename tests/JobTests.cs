@@ -76,6 +76,11 @@ namespace Heist.Tests
         {
             Start();
             OpenBook();
+            Click("Canvas/ShadyBook/CrewButton");
+            Click("Canvas/ShadyBook/CloseButton");
+            OpenBook();
+            Assert.True(Shown(People));
+            Assert.False(Shown(CrewPage));
             Assert.Equal("1 / 7", Text(People + "PageNumbers"));
             Click(People + "NextPageButton");
             Assert.Equal("2 / 7", Text(People + "PageNumbers"));
@@ -114,6 +119,8 @@ namespace Heist.Tests
             Assert.False(Shown(People));
             Assert.True(Shown(CrewPage + "RecruitPanel/Recruit1"));
             Assert.False(Shown(CrewPage + "RecruitPanel/Recruit2"));
+            Assert.False(On(CrewPage + "RecruitPanel/NextButton"));
+            Assert.False(On(CrewPage + "RecruitPanel/PreviousButton"));
             Assert.Same(FaceGenerator.Instance.faceAssets.faceBases[first.Face[0]], SpriteAt(CrewPage + "RecruitPanel/Recruit0/portrait/Facebase"));
             Sprite image = EquipmentLoader.Instance.GetImageFromID(item.image);
             Assert.Same(image, SpriteAt(CrewPage + "RecruitPanel/Recruit0/Item1"));
@@ -142,6 +149,11 @@ namespace Heist.Tests
             Assert.Null(PlayerResources.Instance.GetItemInSlot(0));
             Assert.Same(EquipmentLoader.Instance.GetImageFromID(items[0].image), SpriteAt(CrewPage + "RecruitPanel/Recruit0/Item0"));
             Assert.Null(SpriteAt(CrewPage + "ItemPanel/Image0"));
+
+            host.Drag(CrewPage + "ItemPanel/Image1", CrewPage + "RecruitPanel/Recruit0/Item0");
+            Assert.Same(items[1], recruit.Items.EquipedItems[0]);
+            Assert.Same(items[0], PlayerResources.Instance.GetItemInSlot(0));
+            Assert.Null(PlayerResources.Instance.GetItemInSlot(1));
         }
 
         [Fact]
@@ -319,7 +331,7 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Action_spot_robbed_from_the_radial_menu_ends_in_a_modal_and_the_outcome_display()
+        public void Action_spot_rob_and_scout_from_the_radial_menu_end_in_a_modal_and_the_outcome_display()
         {
             Start();
             Recruit recruit = Hire();
@@ -344,6 +356,15 @@ namespace Heist.Tests
             Assert.Equal("Robbing", Text("Canvas/OutcomeDisplay/Input/ActionPerformed"));
             Assert.Equal(recruit.Name.Nickname, Text("Canvas/OutcomeDisplay/Input/RecruitName"));
             Assert.NotEqual(RecruitState.Busy, recruit.CurrentState);
+
+            Click("Canvas/OutcomeDisplay/CloseButton");
+            Click(PathOf(spot.gameObject));
+            Click("Canvas/RadialMenuSpawner/RadialMenu(Clone)/RadialButton(Clone)[1]");
+            RunUntil(() => Shown("Canvas/Modal(Clone)"));
+            Click("Canvas/Modal(Clone)/DismissButton");
+            Assert.Equal("Scouting", Text("Canvas/OutcomeDisplay/Input/ActionPerformed"));
+            Assert.Equal(15, spot.preparedness);
+            Assert.Equal("0 <color=green>+ 15</color>", Text("Canvas/OutcomeDisplay/Input/Preparedness"));
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Week_end_below_zero_is_game_over_with_the_game_paused()
+        public void Week_end_below_zero_is_game_over_with_the_game_paused_and_next_ends_the_game()
         {
             Start();
             Hire();
@@ -62,6 +62,8 @@ namespace Heist.Tests
             int minutes = PrepLogic.Instance.minutes;
             host.Run(20);
             Assert.Equal(minutes, PrepLogic.Instance.minutes);
+            Click("Canvas/BossPopUp/NextButton");
+            Assert.Equal("Scenes/MainMenu", Engine.LoadedScene);
         }
 
         [Fact]
@@ -159,7 +161,7 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Roster_is_capped_at_six_and_every_recruit_button_goes_off_when_full()
+        public void Roster_is_capped_at_six_the_recruit_buttons_go_off_when_full_and_crew_pages_hold_four()
         {
             Start();
             for (int i = 0; i < 3; i++) Hire(i);
@@ -173,6 +175,13 @@ namespace Heist.Tests
             Click(People + "NextPageButton");
             for (int i = 0; i < 3; i++) Assert.False(On(People + "RecruitmentPanel" + i + "/RecruitButton"));
             Assert.Equal(6, At(SceneBuilder.CardsPath).transform.childCount);
+
+            Click("Canvas/ShadyBook/CrewButton");
+            Assert.True(On(CrewPage + "RecruitPanel/NextButton"));
+            Click(CrewPage + "RecruitPanel/NextButton");
+            Assert.True(Shown(CrewPage + "RecruitPanel/Recruit1"));
+            Assert.False(Shown(CrewPage + "RecruitPanel/Recruit2"));
+            Assert.False(On(CrewPage + "RecruitPanel/NextButton"));
         }
 
         [Fact]
