@@ -138,7 +138,7 @@ namespace Heist.Example
         }
 
         /// <summary>Prints every active object under the path that shows something: texts, images,
-        /// buttons and clickable world objects, with each rectangle's centre.</summary>
+        /// buttons, clickable world objects and the camera's view, with each rectangle's centre.</summary>
         public void Show(string path)
         {
             if (string.IsNullOrEmpty(path))
@@ -170,6 +170,9 @@ namespace Heist.Example
             }
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
             if (sprite != null && sprite.sprite != null) parts.Add("sprite " + sprite.sprite.name);
+            Camera camera = go.GetComponent<Camera>();
+            Vector3 at = go.transform.position;
+            if (camera != null) parts.Add(string.Format(CultureInfo.InvariantCulture, "camera at ({0:0.##},{1:0.##},{2:0.##}), field of view {3:0.##}", at.x, at.y, at.z, camera.fieldOfView));
             Interactable spot = go.GetComponent<Interactable>();
             if (spot != null) parts.Add(spot.GetType().Name + " on the map" + (spot.show ? ", menu open" : ""));
             if (parts.Count > 0)

@@ -403,7 +403,7 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Recruit_cards_follow_their_recruit_and_a_double_click_opens_the_full_window()
+        public void Recruit_cards_follow_their_recruit_a_double_click_opens_the_full_window_and_the_shown_cards_close_up()
         {
             Start();
             Recruit recruit = Hire();
@@ -418,6 +418,14 @@ namespace Heist.Tests
             Stats best = new[] { Stats.Brawl, Stats.Stealth, Stats.Tech }.OrderBy(s => -recruit.Stats.GetStat(s)).First();
             float fill = At("Canvas/FullWindow/Stats/" + best + "/Bar").GetComponent<Image>().fillAmount;
             Assert.InRange(fill, recruit.Stats.GetStat(best) / 10f * 0.9f, recruit.Stats.GetStat(best) / 10f);
+
+            Hire(1);
+            Hire(2);
+            recruit.CurrentState = RecruitState.Dead;
+            RecruitController.Instance.MoveDeadRecruitToDeadRoster(recruit.ID);
+            host.Run(1);
+            Assert.False(Shown(Card + "[0]"));
+            Assert.Equal(new[] { 820f, 690f }, new[] { 1, 2 }.Select(i => At(Card + "[" + i + "]").transform.position.y));
         }
 
         [Fact]
@@ -433,20 +441,31 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Camera_pans_by_keys_and_screen_edge_and_zooms_by_scroll()
+        public void Camera_pans_by_keys_and_screen_edge_and_zooms_by_scroll_within_its_limits()
         {
-            Start();
-            Transform cam = Camera.main.transform;
-            float x = cam.position.x;
+            var screen = new System.IO.StringWriter();
+            Start(output: screen);
+            string Shown()
+            {
+                screen.GetStringBuilder().Clear();
+                host.Execute("show Main Camera");
+                return screen.ToString().Trim();
+            }
+            Assert.Equal("Main Camera  camera at (0,20,0), field of view 60", Shown());
             host.Key(KeyCode.D);
-            Assert.Equal(x + 0.4f, cam.position.x, 3);
-            Engine.MoveMouse(5, 540);
-            host.Run(5);
-            Assert.True(cam.position.x < x);
-            host.Scroll(10);
-            Assert.Equal(70, Camera.main.fieldOfView, 3);
-            host.Scroll(-1000);
-            Assert.Equal(20, Camera.main.fieldOfView, 3);
+            host.Key(KeyCode.W);
+            Assert.Equal("Main Camera  camera at (0.4,20,0.4), field of view 60", Shown());
+            host.Execute("scroll 3");
+            Assert.Equal("Main Camera  camera at (0.4,20,0.4), field of view 63", Shown());
+            host.Execute("scroll -100");
+            Assert.EndsWith("field of view 20", Shown());
+            host.Execute("scroll 1000");
+            Assert.EndsWith("field of view 90", Shown());
+
+            host.Execute("click 5 540");
+            Assert.Equal("Main Camera  camera at (-0.8,20,0.4), field of view 90", Shown());
+            host.Run(200);
+            Assert.Equal("Main Camera  camera at (-40,20,0.4), field of view 90", Shown());
         }
 
         [Fact]

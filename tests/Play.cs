@@ -25,10 +25,10 @@ namespace Heist.Tests
 
         protected Host host;
 
-        protected Host Start(bool tutorial = false, int seed = 7)
+        protected Host Start(bool tutorial = false, int seed = 7, TextWriter output = null)
         {
             UnityEngine.Random.InitState(seed);
-            host = new Host(tutorial, TextWriter.Null);
+            host = new Host(tutorial, output ?? TextWriter.Null);
             return host;
         }
 
