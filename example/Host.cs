@@ -132,7 +132,7 @@ namespace Heist.Example
                 Transform match = candidates.Where(t => t.gameObject.name == name).ElementAtOrDefault(index);
                 if (match == null) throw new ArgumentException("nothing at " + path);
                 found = match.gameObject;
-                candidates = Enumerable.Range(0, match.childCount).Select(match.GetChild);
+                candidates = Children(match);
             }
             return found;
         }
@@ -195,17 +195,17 @@ namespace Heist.Example
         /// column, and a modal on the canvas itself stands at the screen's centre.</summary>
         void Layout()
         {
-            List<Transform> cards = Children(Resolve(SceneBuilder.CardsPath)).Where(c => c.gameObject.activeSelf).ToList();
+            List<Transform> cards = Children(Resolve(SceneBuilder.CardsPath).transform).Where(c => c.gameObject.activeSelf).ToList();
             for (int i = 0; i < cards.Count; i++)
             {
                 ((RectTransform)cards[i]).anchoredPosition = new Vector2(110, 820 - 130 * i);
             }
-            foreach (Transform modal in Children(Resolve("Canvas")).Where(c => c.GetComponent<Heist.UI.Modal>() != null))
+            foreach (Transform modal in Children(Resolve("Canvas").transform).Where(c => c.GetComponent<Heist.UI.Modal>() != null))
             {
                 ((RectTransform)modal).anchoredPosition = new Vector2(Screen.width / 2, Screen.height / 2);
             }
         }
 
-        static IEnumerable<Transform> Children(GameObject go) => Enumerable.Range(0, go.transform.childCount).Select(go.transform.GetChild);
+        static IEnumerable<Transform> Children(Transform t) => Enumerable.Range(0, t.childCount).Select(t.GetChild);
     }
 }

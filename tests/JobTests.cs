@@ -218,7 +218,7 @@ namespace Heist.Tests
         {
             Start();
             Recruit recruit = Hire();
-            Mission mission = SendToFirstMission(recruit);
+            Mission mission = SendToMission(recruit);
             Assert.Equal(mission.Name, Text(Details + "Name"));
             Assert.Contains(recruit, mission.roster);
             Assert.Equal(mission.SuccessChance.ToString(), Text(Details + "SuccessChance"));
@@ -248,7 +248,7 @@ namespace Heist.Tests
                 var launched = new System.Collections.Generic.Dictionary<GameObject, Mission>();
                 for (int i = 0; i < 2; i++)
                 {
-                    Mission mission = SendToFirstMission(crew[i], i);
+                    Mission mission = SendToMission(crew[i], i);
                     launched[ActiveMarkers()[i]] = mission;
                     Click(Details + "GoButton");
                 }
@@ -314,7 +314,7 @@ namespace Heist.Tests
             {
                 District district = DistrictController.Instance.GetDistrictFromID(i);
                 Transform t = district.transform;
-                var spots = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.GetComponent<PrepActionSpot>() != null).ToList();
+                var spots = t.children().Where(c => c.GetComponent<PrepActionSpot>() != null).ToList();
                 Assert.InRange(spots.Count, 5, 8);
                 Assert.Equal(i + 1, spots.Count(s => s.gameObject.activeSelf));
                 int stars = Enumerable.Range(0, t.childCount).Count(c => t.GetChild(c).name.StartsWith(t.name + "SecurityStar"));
@@ -335,7 +335,7 @@ namespace Heist.Tests
         {
             Start();
             Recruit recruit = Hire();
-            SendToFirstMission(recruit);
+            SendToMission(recruit);
             Click("Canvas/CharacterDisk(Clone)");
             Click(Details + "CloseButton");
 
@@ -434,7 +434,7 @@ namespace Heist.Tests
             Start();
             Recruit first = Hire(0);
             Recruit second = Hire(1);
-            SendToFirstMission(second);
+            SendToMission(second);
             Assert.NotEqual(second.ID, RecruitController.Instance.CurrentSelectedRecruit);
             Click("Canvas/CharacterDisk(Clone)");
             Assert.Equal(second.ID, RecruitController.Instance.CurrentSelectedRecruit);
@@ -498,11 +498,5 @@ namespace Heist.Tests
             Click("Canvas/QuitButton");
             Assert.True(Engine.QuitRequested);
         }
-    }
-
-    static class TransformChildren
-    {
-        public static System.Collections.Generic.IEnumerable<Transform> children(this Transform t) =>
-            Enumerable.Range(0, t.childCount).Select(t.GetChild);
     }
 }

@@ -61,14 +61,14 @@ namespace Heist.Tests
         protected List<GameObject> ActiveMarkers()
         {
             Transform markers = At("Canvas/Markers").transform;
-            return Enumerable.Range(0, markers.childCount).Select(i => markers.GetChild(i).gameObject).Where(g => g.activeSelf).ToList();
+            return markers.children().Select(t => t.gameObject).Where(g => g.activeSelf).ToList();
         }
 
         protected static string PathOf(GameObject go)
         {
             Transform parent = go.transform.parent;
             if (parent == null) return go.name;
-            int index = Enumerable.Range(0, parent.childCount).Select(parent.GetChild).Where(t => t.gameObject.name == go.name).ToList().IndexOf(go.transform);
+            int index = parent.children().Where(t => t.gameObject.name == go.name).ToList().IndexOf(go.transform);
             return PathOf(parent.gameObject) + "/" + go.name + "[" + index + "]";
         }
 
@@ -84,7 +84,7 @@ namespace Heist.Tests
         }
 
         /// <summary>Shows the marker-th mission, opens its details and drags the recruit's card onto a slot.</summary>
-        protected Mission SendToFirstMission(Recruit recruit, int marker = 0)
+        protected Mission SendToMission(Recruit recruit, int marker = 0)
         {
             host.Key(KeyCode.Alpha3);
             RunUntil(() => ActiveMarkers().Count > marker);
@@ -97,5 +97,11 @@ namespace Heist.Tests
         protected Mission MissionOnDetails() =>
             (Mission)typeof(Heist.UI.MissionDetails).GetField("currentTarget", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .GetValue(At("Canvas/MissionDetails").GetComponent<Heist.UI.MissionDetails>());
+    }
+
+    static class TransformChildren
+    {
+        public static IEnumerable<Transform> children(this Transform t) =>
+            Enumerable.Range(0, t.childCount).Select(t.GetChild);
     }
 }
