@@ -56,8 +56,8 @@ namespace Heist
             gameObject.SetActive(true);
             // Pausing stops FixedUpdate from stepping time or actions while the book is shown.
             Manager<PrepLogic>.Instance.isPaused = true;
-            Manager<ShadyBookAccounting>.Instance.OpenAccounting();
             OpenRecruitment();
+            Manager<ShadyBookAccounting>.Instance.OpenAccounting();
         }
 
         public void CloseShadyBook()

@@ -163,16 +163,19 @@ namespace Heist.Tests
             Recruit recruit = Hire();
             PlayerAccountant.Instance.AddIncome(PlayerAccountant.IncomeTypes.Robbings, 5000);
             OpenBook();
-            Click("Canvas/ShadyBook/AccountingButton");
+            Assert.True(Shown(People) && Shown(Book + "AccountingGraphics"));
             Assert.Equal("Current money: $" + PlayerResources.Instance.GetMoney(), Text(Book + "AccountingGraphics/CurrentMoney"));
             Assert.Equal("Cost next week: $" + (int)(250 + recruit.WeeklyCost), Text(Book + "AccountingGraphics/MoneyNeeded"));
             Assert.Equal("0", Text(Book + "AccountingGraphics/SignOn"));
+            Click("Canvas/ShadyBook/AccountingButton");
+            Assert.True(Shown(Book + "AccountingGraphics"));
+            Assert.False(Shown(People));
 
             Click("Canvas/ShadyBook/CloseButton");
             host.Key(KeyCode.Alpha3);
             RunUntil(() => PrepLogic.Instance.CurrentPeriod == 1);
-            Click("Canvas/ShadyBook/PeopleButton");
-            Click("Canvas/ShadyBook/AccountingButton");
+            Assert.True(Shown(People) && Shown(Book + "AccountingGraphics"));
+            Assert.Equal("Current money: $" + PlayerResources.Instance.GetMoney(), Text(Book + "AccountingGraphics/CurrentMoney"));
             Assert.Equal("<color=green>5000</color>", Text(Book + "AccountingGraphics/IncomeText"));
             Assert.Equal(((int)recruit.InitialCost).ToString(), Text(Book + "AccountingGraphics/SignOn"));
             Assert.Equal(((int)recruit.WeeklyCost).ToString(), Text(Book + "AccountingGraphics/Maintenance"));
