@@ -324,6 +324,7 @@ namespace Heist
                 {
                     GameObject star = Instantiate(securityStar, transform.position, Quaternion.identity);
                     star.name = this.name + "SecurityStar" + i;
+                    star.SetActive(true);
                     star.transform.Rotate(new Vector3(90, 0, 0));
                     star.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
                     // Each new star goes one step of 1.5 to the right of the existing ones, offset
@@ -339,9 +340,10 @@ namespace Heist
 
         private void RemoveStar(int stars)
         {
+            // The rightmost stars go, so the rest keep their places.
             for (int i = 0; i < stars; i++)
             {
-                Destroy(starList[i]);
+                Destroy(starList[starList.Count - 1 - i]);
             }
             // Destroyed objects compare equal to null in Unity, so this drops the removed stars
             // from the list.
@@ -351,6 +353,8 @@ namespace Heist
         private void LoadSecurityGraphics()
         {
             securityStar = new GameObject();
+            // Only a template: the stars are its shown copies.
+            securityStar.SetActive(false);
            Sprite securitySprite = Resources.Load<Sprite>("DistrictsImages/star");
            
             if (securitySprite == null)

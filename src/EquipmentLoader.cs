@@ -113,9 +113,8 @@ namespace Heist
                 default:
                     break;
             }
-            // Drops the last two characters of the category word; with Nothing the text is empty
-            // and Remove(-2) throws.
-            itemDisplayCard.Find("InformativeBoolText").GetComponent<Text>().text = catagoryText.Remove(catagoryText.Length - 2);
+            // With Nothing the label stays empty.
+            itemDisplayCard.Find("InformativeBoolText").GetComponent<Text>().text = catagoryText;
             itemDisplayCard.Find("Cost").GetComponent<Text>().text = itemToShow.cost.ToString();
         }
 

@@ -5,7 +5,8 @@ using UnityEngine;
 namespace Heist
 {
 	/// <summary>
-	/// Number keys 1, 2 and 3 pick the Normal, Fast and Fastest time stages.
+	/// Number keys 1, 2 and 3 pick the Normal, Fast and Fastest time stages; S opens and closes the
+	/// ShadyBook, whose own object is inactive while it is closed.
 	/// </summary>
 	public class InputController : Manager<InputController>
 	{
@@ -24,6 +25,14 @@ namespace Heist
 			if(Input.GetKeyDown(KeyCode.Alpha3))
 			{
 				Manager<PrepLogic>.Instance.SetCurrentTimeStage(PrepLogic.TimeStages.Fastest);
+			}
+
+			if (Input.GetKeyDown(KeyCode.S))
+			{
+				if (!Manager<PrepLogic>.Instance.isTutorial)
+				{
+					Manager<ShadyBook>.Instance.OpenShadyBook();
+				}
 			}
 		}
 	}

@@ -352,11 +352,10 @@ namespace Heist
 
 			for(int i = 0; i < roster.Count; i++)
 			{
-				// The state is reset before being stored, so every entry in oldRecruitState is
-				// Normal.
+				// Stored before the state is reset to Normal.
+				oldState[i] = roster[i].CurrentState;
 				roster[i].CurrentState = RecruitState.Normal;
 				roster[i].CurrentMission = null;
-				oldState[i] = roster[i].CurrentState;
 			}
 			outcome.oldRecruitState = oldState;
 

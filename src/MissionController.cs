@@ -152,9 +152,8 @@ namespace Heist
 				Mission[] missions = missionsForMinute(minutesPassed);
 				foreach (Mission mission in missions)
 				{
-					// The check is >, so up to six missions can be available before overflow
-					// starts.
-					if (availableMissions.Count > MAX_AVAILIABLE_MISSIONS_ON_THE_SAME_TIME)
+					// At most MAX_AVAILIABLE_MISSIONS_ON_THE_SAME_TIME are available; the rest wait.
+					if (availableMissions.Count >= MAX_AVAILIABLE_MISSIONS_ON_THE_SAME_TIME)
 					{
 						missionsToSpawn.Add(mission);
 					}

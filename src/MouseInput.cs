@@ -26,6 +26,13 @@ namespace Heist
         void Update()
         {
     
+            // Checked before the release handling, so a press and release in the same frame make
+            // a click.
+            if (Input.GetButtonDown("Fire1"))
+            {
+                RaycastUI();
+            }
+
             // A press only counts as a drag once it has been held longer than
             // timeBeforeItIsNoLongerAClick; the release always goes through Click.
             if (mouseHaveBeenClicked)
@@ -48,12 +55,6 @@ namespace Heist
             
 
 
-            // Checked after the release handling, so a press and release in the same frame are
-            // only handled from the next frame on.
-            if (Input.GetButtonDown("Fire1"))
-            {
-                RaycastUI();
-            }
                        
 
         }
@@ -86,11 +87,11 @@ namespace Heist
             {
                 
                 // Stops at the first hit that is a portrait or has the Draggable tag; a portrait
-                // sets uiPortrait and leaves dragDrop as it was.
+                // sets uiPortrait and clears dragDrop, so an earlier disk is not clicked again.
                 uiPortrait = result.gameObject.GetComponent<UIPortrait>() as UIPortrait;
                 if (uiPortrait != null)
                 {
-                    
+                    dragDrop = null;
                     Manager<RecruitController>.Instance.CurrentSelectedRecruit = uiPortrait.connectedRecruitID;
                     mouseHaveBeenClicked = true;
                     break;

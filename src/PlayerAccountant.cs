@@ -113,18 +113,15 @@ namespace Heist
             return value;
         }
         /// <summary>
-        /// Sums income over all periods, the same as GetTotalIncome.
+        /// Sums the boss's take over all periods.
         /// </summary>
         public float GetTotalBossCost()
         {
             int value = 0;
 
-            for (int i = 0; i < incomeOverTime.Count; i++)
+            for (int i = 0; i < expensesOverTime.Count; i++)
             {
-                foreach (var item in incomeOverTime[i])
-                {
-                    value += item;
-                }
+                value += expensesOverTime[i][(int)ExpenseTypes.BossTake];
             }
 
             return value;

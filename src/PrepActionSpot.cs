@@ -353,6 +353,9 @@ namespace Heist
             // Increasing Security of district
             // Grant intel
 
+            Manager<OutcomeReportGenerator>.Instance.RecruitChanges(RecruitState.Normal, successGatheringIntelHeat);
+            Manager<OutcomeReportGenerator>.Instance.DiscrictChanges(successGatheringIntelSecurity, false, connectedDistrictID);
+
             Manager<RecruitController>.Instance.GetRecruitFromID(recruitId).ChangeHeat(successGatheringIntelHeat);
             Manager<DistrictController>.Instance.GetDistrictFromID(connectedDistrictID).ChangeSecurity(successGatheringIntelSecurity);
             // Each success unlocks one more intel page in ShadyBookIntel.
@@ -415,6 +418,9 @@ namespace Heist
         protected void FailedGatheringIntel()
         {
             //The player gets heat for sneaking into a casino
+
+            Manager<OutcomeReportGenerator>.Instance.RecruitChanges(RecruitState.Normal, successGatheringIntelHeat);
+            Manager<OutcomeReportGenerator>.Instance.DiscrictChanges(successGatheringIntelSecurity, false, connectedDistrictID);
 
             Manager<RecruitController>.Instance.GetRecruitFromID(recruitId).ChangeHeat(successGatheringIntelHeat);
             Manager<DistrictController>.Instance.GetDistrictFromID(connectedDistrictID).ChangeSecurity(successGatheringIntelSecurity);

@@ -70,9 +70,8 @@ namespace Heist
         {
             get
             {
-                // DateTime needs days 1 to 31 (January), hours 0 to 23, and minutes and seconds 0
-                // to 59, or it throws ArgumentOutOfRangeException.
-                return new System.DateTime(1990, 1, days, hours, minutes, seconds);
+                // Day 1 is the 1st of January 1990; later days run on past the end of the month.
+                return new System.DateTime(1990, 1, 1, hours, minutes, seconds).AddDays(days - 1);
             }
         }
 

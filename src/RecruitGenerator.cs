@@ -165,10 +165,11 @@ namespace Heist {
             }
 
             private string generateOccupation() {
-                // Row 0 is skipped as the header; column 0 holds the occupation name.
+                // Row 0 is skipped as the header; column 0 holds the occupation name, kept as in the
+                // CSV so the trait and stat lookups find its row.
                 string occupation = occupations[Random.Range(1, occupations.Length)][0];
 
-                return occupation.Replace("_", " ");
+                return occupation;
             }
 
             /// <summary>
@@ -232,7 +233,7 @@ namespace Heist {
             private string[] cleanTraits(string[] traits) {
                 for (int i = 0; i < traits.Length; i++) {
                     traits[i] = traits[i].Replace("_", " ");
-                    traits[i] = Regex.Replace(traits[i], @"(|)", string.Empty);
+                    traits[i] = Regex.Replace(traits[i], @"[()]", string.Empty);
                     traits[i] = traits[i].Replace("#", "-");
                 }
                 return traits;
@@ -352,10 +353,10 @@ namespace Heist {
                     endPoint = 20;
                 }
 
-                // Rolls that land on a full stat are retried by stepping i back, so each stat
-                // stops gaining at 10.
+                // Bonus points go to Brawl, Stealth and Tech only, so REP stays at rep. Rolls that
+                // land on a full stat are retried by stepping i back, so each stat stops gaining at 10.
                 for(int i = 0; i < endPoint; i++) {
-                    rand = Random.Range(0, newStats.Length);
+                    rand = Random.Range(0, 3);
                     
                     if(rand != 4) {
                         if(newStats[rand] <= 9) {
@@ -399,7 +400,7 @@ namespace Heist {
                 if (reason == " ") {
                     reason = "reasons";
                 }
-                return "I'm " + name.NoNickname + ", a former " + CSVUtilities.firstCharToLower(occupation) + ". When I lost my job because " + reason + ", I turned to organised crime.";
+                return "I'm " + name.NoNickname + ", a former " + CSVUtilities.firstCharToLower(cleanOccupation(occupation)) + ". When I lost my job because " + reason + ", I turned to organised crime.";
             }
 
             /// <summary>

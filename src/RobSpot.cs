@@ -36,7 +36,7 @@ namespace Heist
         {
             base.ScoutLocationWithRecruit(recruit);
             LockRecruitToActionSpot(recruit);
-            requiredMinutes = (int)(scoutingTime + (3f - recruit.Stats.Brawl) * 5f);
+            requiredMinutes = (int)(scoutingTime + (3f - recruit.Stats.Stealth) * 5f);
             if (requiredMinutes <= 0)
             {
                 requiredMinutes = 1;

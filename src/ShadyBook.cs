@@ -28,17 +28,6 @@ namespace Heist
             CloseShadyBook();
         }
 
-        public void Update()
-        {
-            if (Input.GetKeyDown(KeyCode.S))
-            {
-                if (!Manager<PrepLogic>.Instance.isTutorial)
-                {
-                    OpenShadyBook();
-                }
-            }
-        }
-
         public void OpenShadyBook()
         {
             if (Manager<PrepLogic>.Instance.isTutorial)

@@ -54,8 +54,7 @@ namespace Heist
 
 
         /// <summary>
-        /// Resets to page 1 each time it opens. The first-page loop indexes items 0 to 2 directly,
-        /// so it needs at least three items.
+        /// Resets to page 1 each time it opens; panels past the last item are hidden.
         /// </summary>
         public void OpenShop(Item[] itemsFromLocation)
         {
@@ -67,15 +66,23 @@ namespace Heist
 
             ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
             
-            // NextPageButton is only enabled here; with three or fewer items it keeps its previous
-            // state.
+            // NextPageButton is on only when there is more than one page.
             if(itemsOnSale.Length > 3)
             {
                 ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = true;
             }
+            else
+            {
+                ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = false;
+            }
 
             for (int i = 0; i < numberOfRecruitsPerPage; i++)
             {
+                if (i > itemsOnSale.Length - 1)
+                {
+                    itemPanels[i].SetActive(false);
+                    continue;
+                }
                 itemPanels[i].SetActive(true);
                 Manager<EquipmentLoader>.Instance.DisplayItem(itemPanels[i].transform, itemsOnSale[i]);
                 // A strict comparison: an item costing exactly the player's money stays disabled.

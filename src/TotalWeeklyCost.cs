@@ -24,11 +24,13 @@ public class TotalWeeklyCost : Manager<TotalWeeklyCost> {
     }
     void Update() {
         // Re-fetches the UI parts if they are missing; moneyText is only set when moneyObj is
-        // assigned.
+        // assigned, and without it only the total is shown.
         if (text == null || moneyObj == null) {
             InitiateUIElements();
         }
-        moneyText.UpdateMoney();
+        if (moneyText != null) {
+            moneyText.UpdateMoney();
+        }
         text.text = ((int)Math.Floor(CalculateTotalCost())).ToString();
     }
     public float CalculateTotalCost() {

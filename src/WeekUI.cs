@@ -59,7 +59,8 @@ public class WeekUI : MonoBehaviour, ITimeAction {
         // Once a full width has passed, the strip that has scrolled off is moved two widths right,
         // behind the other one.
         if (lenghtToMove < lenghtMoved) {
-            lenghtMoved = 0;
+            // The overshoot is kept, so the strips stay one width apart.
+            lenghtMoved -= lenghtToMove;
 
 
             if (firstIsMain) {

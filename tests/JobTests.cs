@@ -89,14 +89,20 @@ namespace Heist.Tests
 
             int money = PlayerResources.Instance.GetMoney();
             string story = Text(People + "RecruitmentPanel1/Background");
+            string[] stats = new[] { "Brawl", "Stealth", "Brains" }.Select(s => Text(People + "RecruitmentPanel1/" + s)).ToArray();
             Click(People + "RecruitmentPanel1/RecruitButton");
             Recruit hired = RecruitController.Instance.PlayerRoster.Single();
             Assert.Equal(story, hired.Backstory);
+            Assert.Equal(new[] { hired.Stats.Brawl, hired.Stats.Stealth, hired.Stats.Tech }.Select(s => s.ToString()), stats);
             Assert.Equal(money - (int)hired.InitialCost, PlayerResources.Instance.GetMoney());
             Assert.False(On(People + "RecruitmentPanel1/RecruitButton"));
             Assert.True(Shown(Card));
 
             Click("Canvas/ShadyBook/CloseButton");
+            host.Key(KeyCode.S);
+            Assert.True(Shown(People));
+            host.Key(KeyCode.S);
+            Assert.False(Shown("Canvas/ShadyBook"));
             PlayerAccountant.Instance.AddIncome(PlayerAccountant.IncomeTypes.Robbings, 5000);
             host.Key(KeyCode.Alpha3);
             RunUntil(() => PrepLogic.Instance.CurrentPeriod == 1);
@@ -143,6 +149,7 @@ namespace Heist.Tests
             host.ClickAt(At(CrewPage + "ItemPanel/Image1").transform.position.x, At(CrewPage + "ItemPanel/Image1").transform.position.y);
             Assert.True(Shown("Canvas/ItemPopUp"));
             Assert.Equal(items[1].name, Text("Canvas/ItemPopUp/Name"));
+            Assert.Equal(items[1].catagory.ToString().ToUpper(), Text("Canvas/ItemPopUp/InformativeBoolText"));
 
             host.Drag(CrewPage + "ItemPanel/Image0", CrewPage + "RecruitPanel/Recruit0/Item0");
             Assert.Same(items[0], recruit.Items.EquipedItems[0]);
@@ -244,6 +251,7 @@ namespace Heist.Tests
         [Fact]
         public void Mission_outcomes_come_after_each_missions_modal_is_dismissed_when_two_run_side_by_side()
         {
+            GameObject reused = null;
             for (int seed = 1; seed <= 10; seed++)
             {
                 Start(seed: seed);
@@ -252,7 +260,7 @@ namespace Heist.Tests
                 for (int i = 0; i < 2; i++)
                 {
                     Mission mission = SendToMission(crew[i], i);
-                    launched[ActiveMarkers()[i]] = mission;
+                    launched[reused = ActiveMarkers()[i]] = mission;
                     Click(Details + "GoButton");
                 }
                 while (launched.Count > 0)
@@ -277,6 +285,16 @@ namespace Heist.Tests
                 Assert.DoesNotContain(ActiveMarkers(), m => m.transform.Find("Modal(Clone)") is Transform t && t.gameObject.activeSelf);
                 Assert.Empty(Engine.Errors);
             }
+
+            // A launched marker that shows a new mission counts its time down once a minute.
+            RunUntil(() => !reused.activeSelf);
+            RunUntil(() => reused.activeSelf);
+            Mission next = (Mission)typeof(MissionSpot).GetField("target", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(reused.GetComponent<MissionSpot>());
+            Image timer = reused.transform.Find("Timer").GetComponent<Image>();
+            float fill = timer.fillAmount;
+            int minutes = PrepLogic.Instance.minutes;
+            host.Run(5);
+            Assert.Equal(fill - (PrepLogic.Instance.minutes - minutes) / (float)next.AvailableMinutes, timer.fillAmount, 3);
         }
 
         [Fact]

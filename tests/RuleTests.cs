@@ -142,7 +142,7 @@ namespace Heist.Tests
         }
 
         [Fact]
-        public void Mission_queue_shows_six_at_once_and_releases_the_rest_as_missions_end()
+        public void Mission_queue_shows_five_at_once_and_releases_the_rest_as_missions_end()
         {
             Start();
             MissionController controller = MissionController.Instance;
@@ -154,9 +154,9 @@ namespace Heist.Tests
             typeof(MissionController).GetField("minutesPassed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, 49);
 
             controller.TimeStep();
-            Assert.Equal(6, ActiveMarkers().Count);
+            Assert.Equal(5, ActiveMarkers().Count);
             controller.MissionComplete(missions[0]);
-            Assert.Equal(7, ActiveMarkers().Count);
+            Assert.Equal(6, ActiveMarkers().Count);
             Assert.Equal(1, controller.missionsCompleted);
         }
 

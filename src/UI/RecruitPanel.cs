@@ -55,6 +55,11 @@ namespace Heist.UI
                 // call.
                 setControlColors(newControl);
             }
+            else if (newControl.Target != null)
+            {
+                // A dead recruit's card is taken over; its removal will no longer find the card.
+                newControl.Target.OnChanged -= OnRecruitUpdated;
+            }
             // Subscribed on every add; OnRecruitRemoved unsubscribes, so each recruit should be
             // added once per removal.
             added.OnChanged += OnRecruitUpdated;
@@ -125,9 +130,9 @@ namespace Heist.UI
             for (int index = 0; index < recruitControls.Count; index++)
             {
                 // A card shown for a dead recruit counts as free and is taken over by the next
-                // added recruit; an inactive card with a null Target passes the first test before
-                // Target is read.
-                if (!recruitControls[index].gameObject.activeInHierarchy || recruitControls[index].Target.CurrentState == RecruitState.Dead)
+                // added recruit; a hidden card with a null Target passes the first test before
+                // Target is read. The card's own flag counts, so a hidden parent frees no card.
+                if (!recruitControls[index].gameObject.activeSelf || recruitControls[index].Target.CurrentState == RecruitState.Dead)
                 {
                     return recruitControls[index];
                 }

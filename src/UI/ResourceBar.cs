@@ -32,8 +32,7 @@ namespace Heist.UI
             moneyField.text = money.ToString();
             if (onMoneyChanged != null)
             {
-                // Always passes 1, not the money amount.
-                onMoneyChanged.Invoke(1);
+                onMoneyChanged.Invoke(money);
             }
         }
 

@@ -30,8 +30,8 @@ namespace Heist.UI
 
                 if (timer > animationTime)
                 {
-                    // The bar keeps the last drawn frame, which may fall slightly short of the
-                    // final fill.
+                    // The last frame draws the curve's end, so the bar reaches the final fill.
+                    statBar.fillAmount = (float)target.GetStat(targetStat) / (float)RecruitStats.Max * fillAnimation.Evaluate(1f);
                     stopAnimating();
                 }
                 else
