@@ -67,14 +67,7 @@ namespace Heist
             ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
             
             // NextPageButton is on only when there is more than one page.
-            if(itemsOnSale.Length > 3)
-            {
-                ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = true;
-            }
-            else
-            {
-                ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = false;
-            }
+            ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = itemsOnSale.Length > 3;
 
             for (int i = 0; i < numberOfRecruitsPerPage; i++)
             {
