@@ -187,13 +187,13 @@ namespace Heist
             {
 
                 case 0:
-                    prepActionSpot = newActionSpot.AddComponent<RobSpot>() as PrepActionSpot;
+                    prepActionSpot = newActionSpot.AddComponent<RobSpot>();
                     break;
                 case 1:
-                    prepActionSpot = newActionSpot.AddComponent<BuyEquipmentSpot>() as PrepActionSpot;
+                    prepActionSpot = newActionSpot.AddComponent<BuyEquipmentSpot>();
                     break;
                 default:
-                    prepActionSpot = newActionSpot.AddComponent<RobSpot>() as PrepActionSpot;
+                    prepActionSpot = newActionSpot.AddComponent<RobSpot>();
                     break;
             }
 

@@ -99,7 +99,7 @@ namespace Heist
                 Vector3 position = new Vector3(newX, 0.38f, newY);
                 GameObject newDistrict =  Instantiate(Resources.Load("District"), position, Quaternion.identity) as GameObject;
                 newDistrict.name = "District" + i;
-                districts[i] = newDistrict.AddComponent<District>() as District;
+                districts[i] = newDistrict.AddComponent<District>();
                 districts[i].SetupDistrict(i, newSecurity, newRichness, newLocations, i + 1);
                 
             }

@@ -58,7 +58,7 @@ namespace Heist {
 	}
 
 	private Item ReturnItemFromRecruit(int itemNumber, int recruitNumber) {
-		return Manager<RecruitController>.Instance.GetRecruitFromID(recruitNumber).Items.EquipedItems.GetValue(itemNumber) as Item;
+		return Manager<RecruitController>.Instance.GetRecruitFromID(recruitNumber).Items.EquipedItems[itemNumber];
 	}
 
 	private Item ReturnItemFromInventory(int itemNumber) {

@@ -88,7 +88,7 @@ namespace Heist
                 
                 // Stops at the first hit that is a portrait or has the Draggable tag; a portrait
                 // sets uiPortrait and clears dragDrop, so an earlier disk is not clicked again.
-                uiPortrait = result.gameObject.GetComponent<UIPortrait>() as UIPortrait;
+                uiPortrait = result.gameObject.GetComponent<UIPortrait>();
                 if (uiPortrait != null)
                 {
                     dragDrop = null;

@@ -81,7 +81,7 @@ namespace Heist
             }
             // Keeps the title pinned so its centre sits half its height below the top of the
             // screen while it scales.
-            float newY = (Screen.height / 1) - (rect.sizeDelta.y / 2);
+            float newY = Screen.height - (rect.sizeDelta.y / 2);
             rect.position = new Vector3(rect.position.x, newY, rect.position.z);
             currentTime++;
         }

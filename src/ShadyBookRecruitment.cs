@@ -53,7 +53,7 @@ namespace Heist
         /// </summary>
         public void Innitiate()
         {
-            recruitmentPanel = ((Transform)base.transform.Find("ShadybookIndependentGraphics/InfoBackground/RecruitmentGraphics")).gameObject; // RecruitmentGraphics
+            recruitmentPanel = transform.Find("ShadybookIndependentGraphics/InfoBackground/RecruitmentGraphics").gameObject; // RecruitmentGraphics
 
             // The tier counts only size the roster here; CreatePlayerRepLocalRoster ignores tiers
             // and generates every slot with default arguments.
@@ -69,9 +69,9 @@ namespace Heist
             // The roster must be filled before the panels below read recruitRoster[0..2].
             CreatePlayerRepLocalRoster();
 
-            recruitPanels[0] = ((Transform)recruitmentPanel.transform.Find("RecruitmentPanel0")).gameObject;
-            recruitPanels[1] = ((Transform)recruitmentPanel.transform.Find("RecruitmentPanel1")).gameObject;
-            recruitPanels[2] = ((Transform)recruitmentPanel.transform.Find("RecruitmentPanel2")).gameObject;
+            recruitPanels[0] = recruitmentPanel.transform.Find("RecruitmentPanel0").gameObject;
+            recruitPanels[1] = recruitmentPanel.transform.Find("RecruitmentPanel1").gameObject;
+            recruitPanels[2] = recruitmentPanel.transform.Find("RecruitmentPanel2").gameObject;
 
             // Assumes the roster has at least numberOfRecruitsPerPage entries, otherwise index out
             // of range.
@@ -81,7 +81,7 @@ namespace Heist
             }
             
 
-            ((Button)((Transform)recruitmentPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+            recruitmentPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = false;
             // Read last, so the week length comes from PrepLogic as it stands when recruitment is
             // first opened.
             requiredMinutes = Manager<PrepLogic>.Instance.weekLenght;
@@ -185,7 +185,7 @@ namespace Heist
         /// </summary>
         public void ShowNextPage()
         {
-            ((Button)((Transform)recruitmentPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = true;
+            recruitmentPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = true;
 
             int position = 0;
             currentPage++;
@@ -208,7 +208,7 @@ namespace Heist
             //Last page check
             if ((currentPage * numberOfRecruitsPerPage) >= numberOfRecruits)
             {
-                ((Button)((Transform)recruitmentPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = false;
+                recruitmentPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = false;
             }
 
             // Called after currentPage changes so the label shows the new page.
@@ -216,7 +216,7 @@ namespace Heist
         }
         public void ShowPrevPage()
         {
-            ((Button)((Transform)recruitmentPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = true;
+            recruitmentPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = true;
 
             // Fills panels from the right, 2 down to 0, walking the indices backwards; a previous
             // page is always full, so no panel is hidden.
@@ -236,7 +236,7 @@ namespace Heist
             //First Page check
             if (currentPage == 1)
             {
-                ((Button)((Transform)recruitmentPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+                recruitmentPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = false;
             }
 
             UpdatePagenumber();
@@ -299,11 +299,11 @@ namespace Heist
                     {
                         continue;
                     }
-                    ((Button)((Transform)recruitPanels[i].transform.Find("RecruitButton")).GetComponent<Button>()).interactable = true;
+                    recruitPanels[i].transform.Find("RecruitButton").GetComponent<Button>().interactable = true;
                 }
                 else
                 {
-                    ((Button)((Transform)recruitPanels[i].transform.Find("RecruitButton")).GetComponent<Button>()).interactable = false;
+                    recruitPanels[i].transform.Find("RecruitButton").GetComponent<Button>().interactable = false;
                 }
             }
         }
@@ -327,31 +327,31 @@ namespace Heist
         private void AddRecruitInfoToPanel(Transform recruitPanel, Recruit recruit)
         {
             //Portrait
-            ((Transform)recruitPanel.Find("portrait")).GetComponent<UI.PortraitElement>().UpdateElement(recruit);
-            ((Transform)recruitPanel.Find("Brawl")).GetComponent<Text>().text = recruit.Stats.Brawl.ToString();
-            ((Transform)recruitPanel.Find("Stealth")).GetComponent<Text>().text = recruit.Stats.Stealth.ToString();
-            ((Transform)recruitPanel.Find("Brains")).GetComponent<Text>().text = recruit.Stats.Tech.ToString();
-            ((Transform)recruitPanel.Find("REP")).GetComponent<Text>().text = recruit.Stats.REP.ToString();
-            ((Transform)recruitPanel.Find("WeeklyCost")).GetComponent<Text>().text = ((int)recruit.WeeklyCost).ToString();
-            ((Transform)recruitPanel.Find("SignOn")).GetComponent<Text>().text = recruit.InitialCost.ToString();
-            ((Transform)recruitPanel.Find("Trait1")).GetComponent<Text>().text = recruit.Traits[0].Trait.ToString();
-            ((Transform)recruitPanel.Find("Trait2")).GetComponent<Text>().text = recruit.Traits[1].Trait.ToString();
-            ((Transform)recruitPanel.Find("Trait3")).GetComponent<Text>().text = recruit.Traits[2].Trait.ToString();
-            ((Transform)recruitPanel.Find("Trait4")).GetComponent<Text>().text = recruit.Traits[3].Trait.ToString();
-            ((Transform)recruitPanel.Find("Background")).GetComponent<Text>().text = recruit.Backstory.ToString();
+            recruitPanel.Find("portrait").GetComponent<UI.PortraitElement>().UpdateElement(recruit);
+            recruitPanel.Find("Brawl").GetComponent<Text>().text = recruit.Stats.Brawl.ToString();
+            recruitPanel.Find("Stealth").GetComponent<Text>().text = recruit.Stats.Stealth.ToString();
+            recruitPanel.Find("Brains").GetComponent<Text>().text = recruit.Stats.Tech.ToString();
+            recruitPanel.Find("REP").GetComponent<Text>().text = recruit.Stats.REP.ToString();
+            recruitPanel.Find("WeeklyCost").GetComponent<Text>().text = ((int)recruit.WeeklyCost).ToString();
+            recruitPanel.Find("SignOn").GetComponent<Text>().text = recruit.InitialCost.ToString();
+            recruitPanel.Find("Trait1").GetComponent<Text>().text = recruit.Traits[0].Trait;
+            recruitPanel.Find("Trait2").GetComponent<Text>().text = recruit.Traits[1].Trait;
+            recruitPanel.Find("Trait3").GetComponent<Text>().text = recruit.Traits[2].Trait;
+            recruitPanel.Find("Trait4").GetComponent<Text>().text = recruit.Traits[3].Trait;
+            recruitPanel.Find("Background").GetComponent<Text>().text = recruit.Backstory;
 
 
-            Button recruitButton = ((Transform)recruitPanel.Find("RecruitButton")).GetComponent<Button>();
+            Button recruitButton = recruitPanel.Find("RecruitButton").GetComponent<Button>();
             if (Manager<PrepLogic>.Instance.isTutorial)
             {
 
-                ((Selectable)recruitButton).interactable = false;
+                recruitButton.interactable = false;
 
                 // Reads the singleton rather than this instance, so it matters only if both are
                 // the same object.
                 if (recruit.ID == Manager<ShadyBookRecruitment>.Instance.recruitRoster[0].ID && !recruit.recruited) //Make sure that this is the first roster member
                 {
-                    ((Selectable)recruitButton).interactable = true;
+                    recruitButton.interactable = true;
                 }
                 return;
 
@@ -360,15 +360,15 @@ namespace Heist
             //Only activate recruit button if there is space on roster and the recruit is not already recruited
             if (!Manager<RecruitController>.Instance.isFreeRosterSpots())
             {
-                ((Selectable)recruitButton).interactable = false;
+                recruitButton.interactable = false;
             }
             else if (recruit.recruited)
             {
-                ((Selectable)recruitButton).interactable = false;
+                recruitButton.interactable = false;
             }
             else
             {
-                ((Selectable)recruitButton).interactable = true;
+                recruitButton.interactable = true;
             }
         }
 

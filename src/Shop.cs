@@ -28,20 +28,20 @@ namespace Heist
         void Start()
         {
             // The panel references are cached before CloseShop deactivates this object.
-            shopPanel = ((Transform)base.transform.Find("ShopIndependentGraphics/InfoBackground/ItemGraphics")).gameObject; 
+            shopPanel = transform.Find("ShopIndependentGraphics/InfoBackground/ItemGraphics").gameObject; 
 
             for (int i = 0; i < numberOfRecruitsPerPage; i++)
             {
-                string gameObjectID = "ItemInformationCard" + (i).ToString();
-                itemPanels[i] = ((Transform)shopPanel.transform.Find(gameObjectID)).gameObject;
-                buyButtons[i] = ((Transform)itemPanels[i].transform.Find("BuyEquipmentButton")).GetComponent<Button>();
+                string gameObjectID = "ItemInformationCard" + i.ToString();
+                itemPanels[i] = shopPanel.transform.Find(gameObjectID).gameObject;
+                buyButtons[i] = itemPanels[i].transform.Find("BuyEquipmentButton").GetComponent<Button>();
             }
 
-            itemPanels[0] = ((Transform)shopPanel.transform.Find("ItemInformationCard0")).gameObject;
-            itemPanels[1] = ((Transform)shopPanel.transform.Find("ItemInformationCard1")).gameObject;
-            itemPanels[2] = ((Transform)shopPanel.transform.Find("ItemInformationCard2")).gameObject;
+            itemPanels[0] = shopPanel.transform.Find("ItemInformationCard0").gameObject;
+            itemPanels[1] = shopPanel.transform.Find("ItemInformationCard1").gameObject;
+            itemPanels[2] = shopPanel.transform.Find("ItemInformationCard2").gameObject;
 
-            ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+            shopPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = false;
 
             // The shop starts hidden until OpenShop is called.
             CloseShop();
@@ -49,7 +49,7 @@ namespace Heist
 
         public void CloseShop()
         {
-            base.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         }
 
 
@@ -58,16 +58,16 @@ namespace Heist
         /// </summary>
         public void OpenShop(Item[] itemsFromLocation)
         {
-            base.gameObject.SetActive(true);
+            gameObject.SetActive(true);
             itemsOnSale = itemsFromLocation;
 
             numberOfItems = itemsOnSale.Length;
             currentPage = 1;
 
-            ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+            shopPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = false;
             
             // NextPageButton is on only when there is more than one page.
-            ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = itemsOnSale.Length > 3;
+            shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = itemsOnSale.Length > 3;
 
             for (int i = 0; i < numberOfRecruitsPerPage; i++)
             {
@@ -81,11 +81,11 @@ namespace Heist
                 // A strict comparison: an item costing exactly the player's money stays disabled.
                 if (itemsOnSale[i].cost < Manager<PlayerResources>.Instance.GetMoney())
                 {
-                    ((Selectable)buyButtons[i]).interactable = true;
+                    buyButtons[i].interactable = true;
                 }
                 else
                 {
-                    ((Selectable)buyButtons[i]).interactable = false;
+                    buyButtons[i].interactable = false;
                 }
 
             }
@@ -97,7 +97,7 @@ namespace Heist
         /// </summary>
         public void ShowNextPage()
         {
-            ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = true;
+            shopPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = true;
 
             int position = 0;
             currentPage++;
@@ -116,11 +116,11 @@ namespace Heist
                 itemPanels[position].SetActive(true);
                 if (itemsOnSale[i].cost < Manager<PlayerResources>.Instance.GetMoney())
                 {
-                    ((Selectable)buyButtons[position]).interactable = true;
+                    buyButtons[position].interactable = true;
                 }
                 else
                 {
-                    ((Selectable)buyButtons[position]).interactable = false;
+                    buyButtons[position].interactable = false;
                 }
                     position++;
                
@@ -130,12 +130,12 @@ namespace Heist
             //Last page check
             if ((currentPage * numberOfRecruitsPerPage) >= numberOfItems)
             {
-                ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = false;
+                shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = false;
             }
         }
         public void ShowPrevPage()
         {
-            ((Button)((Transform)shopPanel.transform.Find("NextPageButton")).GetComponent<Button>()).interactable = true;
+            shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = true;
 
             // Previous pages are always full, so the panels are refilled from right to left with
             // none hidden.
@@ -149,11 +149,11 @@ namespace Heist
                 itemPanels[position].SetActive(true);
                 if (itemsOnSale[i].cost < Manager<PlayerResources>.Instance.GetMoney())
                 {
-                    ((Selectable)buyButtons[position]).interactable = true;
+                    buyButtons[position].interactable = true;
                 }
                 else
                 {
-                    ((Selectable)buyButtons[position]).interactable = false;
+                    buyButtons[position].interactable = false;
                 }
                 position--;
 
@@ -162,7 +162,7 @@ namespace Heist
             //First Page check
             if (currentPage == 1)
             {
-                ((Button)((Transform)shopPanel.transform.Find("PrevPageButton")).GetComponent<Button>()).interactable = false;
+                shopPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = false;
             }
         }
 
@@ -191,11 +191,11 @@ namespace Heist
 
                 if (itemsOnSale[thisPosition].cost < Manager<PlayerResources>.Instance.GetMoney())
                 {
-                    ((Selectable)buyButtons[i]).interactable = true;
+                    buyButtons[i].interactable = true;
                 }
                 else
                 {
-                    ((Selectable)buyButtons[i]).interactable = false;
+                    buyButtons[i].interactable = false;
                 }
 
             }

@@ -113,7 +113,7 @@ namespace Heist
 				// The script stands at its end, so a later Next ends the game as after the tutorial.
 				currentStep = 36;
 				waitForWeeklyExpenses = false;
-				base.gameObject.SetActive(false);
+				gameObject.SetActive(false);
 				return;
 			}
 

@@ -31,15 +31,15 @@ namespace Heist.UI
                 if (timer > animationTime)
                 {
                     // The last frame draws the curve's end, so the bar reaches the final fill.
-                    statBar.fillAmount = (float)target.GetStat(targetStat) / (float)RecruitStats.Max * fillAnimation.Evaluate(1f);
+                    statBar.fillAmount = target.GetStat(targetStat) / RecruitStats.Max * fillAnimation.Evaluate(1f);
                     stopAnimating();
                 }
                 else
                 {
-                    float stat = (float)target.GetStat(targetStat);
+                    float stat = target.GetStat(targetStat);
                     // Fill is stat / Max scaled by the curve; for example, stat 6 with Max 10 at
                     // curve value 0.5 gives 0.3.
-                    statBar.fillAmount = (float) stat / (float) RecruitStats.Max * fillAnimation.Evaluate(timer / animationTime);
+                    statBar.fillAmount = stat / RecruitStats.Max * fillAnimation.Evaluate(timer / animationTime);
                 }
             }
         }

@@ -94,7 +94,7 @@ namespace Heist.UI
         private void InstantiateModal()
         {
             // Created without a parent.
-            modals.Add((GameObject)Instantiate(modalPrefab));
+            modals.Add(Instantiate(modalPrefab));
         }
 
         #endregion
@@ -165,7 +165,7 @@ namespace Heist.UI
 
         private GameObject instantiateDisk()
         {
-            GameObject characterdisk = (GameObject)Instantiate(characterDiskPrefab);
+            GameObject characterdisk = Instantiate(characterDiskPrefab);
             characterdisk.transform.SetParent(canvasParent);
             characterDisks.Add(characterdisk);
 
