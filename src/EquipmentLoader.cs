@@ -72,8 +72,7 @@ namespace Heist
                 newItemsToBuy.Add(tempItems[randNum]);
                 tempItems.RemoveAt(randNum);
             }
-            Item[] resultArray = newItemsToBuy.ToArray();
-            return resultArray;
+            return newItemsToBuy.ToArray();
         }
 
         /// <summary>

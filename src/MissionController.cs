@@ -173,8 +173,7 @@ namespace Heist
 		private int missionsForDay()
 		{
 			// Rep counts 0.7 each, truncated: rep 4 gives 3 + 2.8 = 5 missions.
-			int missions = (int)(baseMissionsPerDay + (Manager<PlayerResources>.Instance.GetRep() * MODIFIER));
-			return missions;
+			return (int)(baseMissionsPerDay + (Manager<PlayerResources>.Instance.GetRep() * MODIFIER));
 		}
 
 		private void generateMissions(int numberOfMissions)

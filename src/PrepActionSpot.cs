@@ -457,12 +457,11 @@ namespace Heist
             recruitId = recruit.ID;
         }
         /// <summary>
-        /// xCord, zCord and the district position are not used here.
+        /// xCord and zCord are not used here.
         /// </summary>
         public virtual void Setup(int connectedDistrict, float xCord, float zCord)
         {
             connectedDistrictID = connectedDistrict;
-            var position = Manager<DistrictController>.Instance.GetDistrictFromID(connectedDistrictID).transform.position;
             SetupInteractionMenu();
         }
 

@@ -146,8 +146,7 @@ namespace Heist {
 
             private RecruitSex generateSex() {
                 // The int Range upper bound is exclusive, so this yields 0 or 1 for an even split.
-                RecruitSex sex = Random.Range(0, 2) == 0 ? RecruitSex.Male : RecruitSex.Female;
-                return sex;
+                return Random.Range(0, 2) == 0 ? RecruitSex.Male : RecruitSex.Female;
             }
 
             private RecruitName generateName(RecruitSex sex) {
@@ -158,18 +157,13 @@ namespace Heist {
                 string nickname = nicknames[Random.Range(0, nicknames.Length)].Replace("_", " ");
                 string lastName = lastNames[Random.Range(0, lastNames.Length)];
 
-                
-                RecruitName name = new RecruitName(firstName, nickname, lastName);
-
-                return name;
+                return new RecruitName(firstName, nickname, lastName);
             }
 
             private string generateOccupation() {
                 // Row 0 is skipped as the header; column 0 holds the occupation name, kept as in the
                 // CSV so the trait and stat lookups find its row.
-                string occupation = occupations[Random.Range(1, occupations.Length)][0];
-
-                return occupation;
+                return occupations[Random.Range(1, occupations.Length)][0];
             }
 
             /// <summary>
@@ -375,9 +369,7 @@ namespace Heist {
             }
 
             private float generatecut(int statpool) {
-                int i = statpool * 20;
-
-                return i;
+                return statpool * 20;
             }
 
             private float generatecut(RecruitStats stats) {

@@ -97,8 +97,6 @@ public class RecruitStats {
     }
 
     public override string ToString() {
-        string Stats = "Brawl: " + Brawl + "\nStealth: " + Stealth + "\nTech: " + Tech + "\nRep: " + REP;
-        
-        return Stats;
+        return "Brawl: " + Brawl + "\nStealth: " + Stealth + "\nTech: " + Tech + "\nRep: " + REP;
     }
 }

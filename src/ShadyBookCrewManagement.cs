@@ -208,9 +208,7 @@ namespace Heist
         {
             // For example, page 2, slot 1 gives index 4*2 - 4 + 1 = 5.
             int select = currentPage * numberOfRecruitsPerPage - numberOfRecruitsPerPage + number;
-            int ID = recruitList[select].ID;
-
-            return ID;
+            return recruitList[select].ID;
         }
     }
 }

@@ -13,7 +13,6 @@ namespace Heist
         public void UpdateRecruit(int recruitId)
         {
             connectedRecruitID = recruitId;
-            Recruit recruit = Manager<RecruitController>.Instance.GetRecruitFromID(recruitId);
         }
     }
 }

@@ -28,8 +28,7 @@ namespace Heist.UI {
         }
 
         private void setSlotImage(Image slot, int itemID) {
-			Sprite itemImage = Manager<EquipmentLoader>.Instance.GetImageFromID(itemID);
-			slot.sprite = itemImage;
+			slot.sprite = Manager<EquipmentLoader>.Instance.GetImageFromID(itemID);
         }
 
         private void setSlotLabel(Text label, Item item) {
