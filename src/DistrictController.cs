@@ -120,8 +120,8 @@ namespace Heist
             foreach (District d in districts)
             {
                // Each district loses 2 or 3 security per drop, since the upper bound is excluded.
-               int spawnValue = Random.Range(2, 4);
-                d.ChangeSecurity(-spawnValue);
+               int securityDrop = Random.Range(2, 4);
+                d.ChangeSecurity(-securityDrop);
             }
 
             // Registers again after every drop, so this controller has to be re-added to the time

@@ -30,17 +30,17 @@ namespace Heist
             items = new Item[itemsStrings.Length - 2];
             for (int i = 2; i < itemsStrings.Length; i++)
             {
-                string temp = "EquipmentImages/";
+                string imagePath = "EquipmentImages/";
                 // Column 5 holds the image name; a blank cell falls back to the NoImage sprite.
                 if(itemsStrings[i][5] == string.Empty)
                 {
-                    temp += "NoImage";
+                    imagePath += "NoImage";
                 }
                 else
                 {
-                    temp += itemsStrings[i][5];
+                    imagePath += itemsStrings[i][5];
                 }
-                itemImages[i - 2] = Resources.Load(temp, typeof(Sprite)) as Sprite;
+                itemImages[i - 2] = Resources.Load(imagePath, typeof(Sprite)) as Sprite;
                 items[i - 2] = new Item(itemsStrings[i], (i - 2));
             }
         }

@@ -23,7 +23,7 @@ namespace Heist
             }
         }
 
-        public string GetTileForMissionType(MissionTypes type)
+        public string GetTitleForMissionType(MissionTypes type)
         {
             return missionRows[type][1];
         }

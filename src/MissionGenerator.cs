@@ -22,7 +22,7 @@ namespace Heist
 			int requiredTime = generateRequiredMinutes();
 			RecruitStats stats = generateStats(statPool);
 			MissionTypes type = generateMissionType(missionLevel);
-			return new Mission(missionLevel, Manager<MissionAssets>.Instance.GetTileForMissionType(type), Manager<MissionAssets>.Instance.MissionsFlavourText(type), type, stats, generateRequiredItem(), generateRewardItem(), requiredTime, generateReward(missionLevel, Mathf.FloorToInt(stats.Total), requiredTime));
+			return new Mission(missionLevel, Manager<MissionAssets>.Instance.GetTitleForMissionType(type), Manager<MissionAssets>.Instance.MissionsFlavourText(type), type, stats, generateRequiredItem(), generateRewardItem(), requiredTime, generateReward(missionLevel, Mathf.FloorToInt(stats.Total), requiredTime));
 		}
 
 		public Mission GenerateMission(bool isTutorial)
@@ -32,7 +32,7 @@ namespace Heist
 			int requiredTime = 400;
 			RecruitStats stats = new RecruitStats(new float[] { 1, 0f, 0f, 0 });
 			MissionTypes type = generateMissionType(missionLevel);
-			return new Mission(missionLevel, Manager<MissionAssets>.Instance.GetTileForMissionType(type), Manager<MissionAssets>.Instance.MissionsFlavourText(type), type, stats, generateRequiredItem(), generateRewardItem(), requiredTime, generateReward(missionLevel, Mathf.FloorToInt(stats.Total), requiredTime));
+			return new Mission(missionLevel, Manager<MissionAssets>.Instance.GetTitleForMissionType(type), Manager<MissionAssets>.Instance.MissionsFlavourText(type), type, stats, generateRequiredItem(), generateRewardItem(), requiredTime, generateReward(missionLevel, Mathf.FloorToInt(stats.Total), requiredTime));
 		}
 
 		private MissionTypes generateMissionType(int level)
@@ -61,16 +61,16 @@ namespace Heist
 		private int generateMissionLevel()
 		{
 			// Of 0..100: 65% exact rep, 31% off by one, 4% off by two, and only 100 off by three.
-			int helper = Random.Range(0, 101);
-			if(helper < 65)
+			int roll = Random.Range(0, 101);
+			if(roll < 65)
 			{
 				return Manager<PlayerResources>.Instance.GetRep();
 			}
-			else if(helper < 96)
+			else if(roll < 96)
 			{
 				return Manager<PlayerResources>.Instance.GetRep() + plusOrMinus(1);
 			}
-			else if(helper < 100)
+			else if(roll < 100)
 			{
 				return Manager<PlayerResources>.Instance.GetRep() + plusOrMinus(2);
 			}
@@ -88,11 +88,11 @@ namespace Heist
 
 			for(int i = 0; i < statPool; i++)
 			{
-				int helper = Random.Range(1, 4);
-				if(helper == 1)
+				int roll = Random.Range(1, 4);
+				if(roll == 1)
 				{
 					brawl++;
-				}else if(helper == 2)
+				}else if(roll == 2)
 				{
 					stealth++;
 				}else

@@ -116,33 +116,33 @@ namespace Heist
 
             // Shows the stored heat minus the change, then the signed change. A stored 7 with heat
             // 3 gives "4 + 3".
-            recruitHeat.text = (Manager<RecruitController>.Instance.GetRecruitFromID(recruitId).Heat - heat).ToString() + SetupInt(heat);
+            recruitHeat.text = (Manager<RecruitController>.Instance.GetRecruitFromID(recruitId).Heat - heat).ToString() + FormatChange(heat);
             recruitState.text = state;
 
             // SPOTS
-            preparedness.text = (actionSpot.preparedness - prepared).ToString() + SetupInt(prepared);
+            preparedness.text = (actionSpot.preparedness - prepared).ToString() + FormatChange(prepared);
 
             // DISTRICT
-            districtSecurity.text = ((Manager<DistrictController>.Instance.GetDistrictFromID(districtID).GetSecurityLevel() - security)).ToString() + SetupInt(security);
+            districtSecurity.text = ((Manager<DistrictController>.Instance.GetDistrictFromID(districtID).GetSecurityLevel() - security)).ToString() + FormatChange(security);
             districtNewLocation.text = newLocation;
 
 
             // RESOURCES
-            resourcesMoney.text = (Manager<PlayerResources>.Instance.GetMoney() - money).ToString() + SetupInt(money);
+            resourcesMoney.text = (Manager<PlayerResources>.Instance.GetMoney() - money).ToString() + FormatChange(money);
             // Money above and reputation here follow the same stored-minus-change pattern. A
             // stored 50 with rep -10 gives "60 - 10".
-            resourcesRep.text = (Manager<PlayerResources>.Instance.GetRep() - rep).ToString() + SetupInt(rep);
+            resourcesRep.text = (Manager<PlayerResources>.Instance.GetRep() - rep).ToString() + FormatChange(rep);
 
             Show();
         }
 
 
         /// <summary>
-        /// Set up the outcomes
+        /// Formats a change as a signed, coloured suffix
         /// </summary>
         /// <param name="thingToEvaluate">the thing to build a message for</param>
         /// <returns></returns>
-        private string SetupInt(int thingToEvaluate)
+        private string FormatChange(int thingToEvaluate)
         {
             string message = string.Empty;
 

@@ -103,23 +103,23 @@ namespace Heist
         /// </summary>
         public void ActionCompleted()
         {
-            string thestring = string.Empty;
+            string message = string.Empty;
             switch (currentAttemptedAction)
             {
                 case ActionType.Robbing:
-                    thestring = "Robbing done, boss!";
+                    message = "Robbing done, boss!";
                     break;
                 case ActionType.Scouting:
-                    thestring = "Scouting done, boss!";
+                    message = "Scouting done, boss!";
                     break;
                 case ActionType.BuyEquipment:
-                    thestring = "Ready to buy equipment, boss!";
+                    message = "Ready to buy equipment, boss!";
                     break;
                 case ActionType.Roaming:
-                    thestring = "Done roaming the district, boss!";
+                    message = "Done roaming the district, boss!";
                     break;
                 case ActionType.GatherinIntel:
-                    thestring = "Done visiting the casino, Mateyboy!";
+                    message = "Done visiting the casino, Mateyboy!";
                     break;
                 case ActionType.Nothing:
                     break;
@@ -129,7 +129,7 @@ namespace Heist
 
             // With Nothing the modal gets an empty message but still triggers the outcome
             // callback.
-            Manager<UI.UIManager>.Instance.DisplayModal(thestring, Manager<UI.UIManager>.Instance.GetTransformOfUIDisks(recruitId),OutcomeCalculation);
+            Manager<UI.UIManager>.Instance.DisplayModal(message, Manager<UI.UIManager>.Instance.GetTransformOfUIDisks(recruitId),OutcomeCalculation);
         }
         /// <summary>
         /// Marks both sides as busy so neither the recruit nor the spot is given a second action
@@ -205,17 +205,17 @@ namespace Heist
         /// </summary>
         protected float CalculateTeamCut()
         {
-            float temp = 0;
+            float teamCut = 0;
 
             for (int i = 0; i < 4; i++)
             {
                 if (Manager<RecruitController>.Instance.GetRecruitFromID(i) != null)
                 {
-                    temp += Manager<RecruitController>.Instance.GetRecruitFromID(i).InitialCost;
+                    teamCut += Manager<RecruitController>.Instance.GetRecruitFromID(i).InitialCost;
                 }
             }
-            UnityEngine.Debug.Log("Team cut was: " + temp);
-            return temp;
+            UnityEngine.Debug.Log("Team cut was: " + teamCut);
+            return teamCut;
         }
         protected void ClearUpActionSpot()
         {

@@ -23,7 +23,7 @@ namespace Heist
             recruitment = GetComponent<ShadyBookRecruitment>();
             crewManagement.Innitiate();
             recruitment.Innitiate();
-            Manager<ShadyBookAccounting>.Instance.Instantiate();
+            Manager<ShadyBookAccounting>.Instance.Initiate();
             // Start ends by closing the book, which also clears isPaused.
             CloseShadyBook();
         }

@@ -28,7 +28,7 @@ namespace Heist
         private Text[][] columns = new Text[3][];
         private GameObject[] columnHeads = new GameObject[3];
 
-        public void Instantiate()
+        public void Initiate()
         {
             accountingPanel = transform.Find("ShadybookIndependentGraphics/InfoBackground/AccountingGraphics").gameObject;
         }

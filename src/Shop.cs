@@ -21,7 +21,7 @@ namespace Heist
         /// <summary>
         /// Items per page; must match the three itemPanels and buyButtons slots.
         /// </summary>
-        private int numberOfRecruitsPerPage = 3;
+        private int numberOfItemsPerPage = 3;
         private int currentPage = 1;
 
         // Use this for initialization
@@ -30,7 +30,7 @@ namespace Heist
             // The panel references are cached before CloseShop deactivates this object.
             shopPanel = transform.Find("ShopIndependentGraphics/InfoBackground/ItemGraphics").gameObject; 
 
-            for (int i = 0; i < numberOfRecruitsPerPage; i++)
+            for (int i = 0; i < numberOfItemsPerPage; i++)
             {
                 string gameObjectID = "ItemInformationCard" + i.ToString();
                 itemPanels[i] = shopPanel.transform.Find(gameObjectID).gameObject;
@@ -69,7 +69,7 @@ namespace Heist
             // NextPageButton is on only when there is more than one page.
             shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = itemsOnSale.Length > 3;
 
-            for (int i = 0; i < numberOfRecruitsPerPage; i++)
+            for (int i = 0; i < numberOfItemsPerPage; i++)
             {
                 if (i > itemsOnSale.Length - 1)
                 {
@@ -102,7 +102,7 @@ namespace Heist
             int position = 0;
             currentPage++;
 
-            for (int i = numberOfRecruitsPerPage * currentPage - numberOfRecruitsPerPage; i < numberOfRecruitsPerPage * currentPage; i++)
+            for (int i = numberOfItemsPerPage * currentPage - numberOfItemsPerPage; i < numberOfItemsPerPage * currentPage; i++)
             {
 
                 if (i > itemsOnSale.Length - 1)
@@ -128,7 +128,7 @@ namespace Heist
             }
 
             //Last page check
-            if ((currentPage * numberOfRecruitsPerPage) >= numberOfItems)
+            if ((currentPage * numberOfItemsPerPage) >= numberOfItems)
             {
                 shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = false;
             }
@@ -142,7 +142,7 @@ namespace Heist
             int position = 2;
             currentPage--;
 
-            for (int i = numberOfRecruitsPerPage * currentPage - 1; i >= numberOfRecruitsPerPage * currentPage - numberOfRecruitsPerPage; i--)
+            for (int i = numberOfItemsPerPage * currentPage - 1; i >= numberOfItemsPerPage * currentPage - numberOfItemsPerPage; i--)
             {
 
                 Manager<EquipmentLoader>.Instance.DisplayItem(itemPanels[position].transform, itemsOnSale[i]);
@@ -172,18 +172,18 @@ namespace Heist
         /// </summary>
         public void BuyItemButton(int panelPosition)
         {
-            int charPosition = panelPosition + currentPage * numberOfRecruitsPerPage - numberOfRecruitsPerPage;
+            int itemPosition = panelPosition + currentPage * numberOfItemsPerPage - numberOfItemsPerPage;
             
-            Manager<PlayerResources>.Instance.AddItemToInventory(itemsOnSale[charPosition]);
+            Manager<PlayerResources>.Instance.AddItemToInventory(itemsOnSale[itemPosition]);
             // Affordability is not checked again here; it relies on the button having been
             // disabled.
-            Manager<PlayerResources>.Instance.ChangeMoney(-itemsOnSale[charPosition].cost);
+            Manager<PlayerResources>.Instance.ChangeMoney(-itemsOnSale[itemPosition].cost);
 
             // Re-evaluates every Buy button on the page against the reduced money. On a short last
             // page it returns at the first empty slot.
-            for (int i = 0; i < numberOfRecruitsPerPage; i++)
+            for (int i = 0; i < numberOfItemsPerPage; i++)
             {
-                int thisPosition = i + currentPage * numberOfRecruitsPerPage - numberOfRecruitsPerPage;
+                int thisPosition = i + currentPage * numberOfItemsPerPage - numberOfItemsPerPage;
                 if (thisPosition > itemsOnSale.Length - 1)
                 {
                     return;

@@ -16,10 +16,10 @@ public class SpotImageScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-       RobSpot SpotType = gameObject.GetComponent<RobSpot>();
-       BuyEquipmentSpot SpotTypeB = gameObject.GetComponent<BuyEquipmentSpot>();
+       RobSpot robSpot = gameObject.GetComponent<RobSpot>();
+       BuyEquipmentSpot buySpot = gameObject.GetComponent<BuyEquipmentSpot>();
 
-        if (SpotType != null)
+        if (robSpot != null)
         {
 
             RobSprite = Resources.Load<Sprite>("PlacesImages/brokenhouse-square");
@@ -28,7 +28,7 @@ public class SpotImageScript : MonoBehaviour
 
 
         // If both components exist, the shop icon wins because it is set last.
-        if (SpotTypeB != null)
+        if (buySpot != null)
         {
 
             BuySprite = Resources.Load<Sprite>("PlacesImages/shop-square");

@@ -96,13 +96,13 @@ namespace Heist
                 }
                 else
                 {
-                    int[] curTot = Manager<PlayerAccountant>.Instance.GetIncomeFromPeriod(i - 1);
+                    int[] periodIncome = Manager<PlayerAccountant>.Instance.GetIncomeFromPeriod(i - 1);
                     percentCut = 0.1f + 0.1f * (i - 1);
                     if(percentCut >= 0.65f)
                     {
                         percentCut = 0.65f;
                     }
-                    bossCut += (curTot[0] * percentCut);
+                    bossCut += (periodIncome[0] * percentCut);
                 }
             }
 
