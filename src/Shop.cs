@@ -67,7 +67,7 @@ namespace Heist
             shopPanel.transform.Find("PrevPageButton").GetComponent<Button>().interactable = false;
             
             // NextPageButton is on only when there is more than one page.
-            shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = itemsOnSale.Length > 3;
+            shopPanel.transform.Find("NextPageButton").GetComponent<Button>().interactable = itemsOnSale.Length > numberOfItemsPerPage;
 
             for (int i = 0; i < numberOfItemsPerPage; i++)
             {

@@ -190,18 +190,18 @@ namespace Heist.UI {
 		}
 
 		/// <summary>
-		/// Bars map 0 to 40 onto fill 0 to 1. For example, 20 Stealth fills half. Image.fillAmount
-		/// clamps, so values over 40 show as full.
+		/// Bars map 0 to MAX_REQUIRED_STAT (40) onto fill 0 to 1. For example, 20 Stealth fills
+		/// half. Image.fillAmount clamps, so values over 40 show as full.
 		/// </summary>
 		private void setStats() {
-			brawnBar.fillAmount = currentTarget.StatRequirements.Brawl/40f;
-			stealthBar.fillAmount = currentTarget.StatRequirements.Stealth/40f;
-			techBar.fillAmount = currentTarget.StatRequirements.Tech/40f;
+			brawnBar.fillAmount = currentTarget.StatRequirements.Brawl/Mission.MAX_REQUIRED_STAT;
+			stealthBar.fillAmount = currentTarget.StatRequirements.Stealth/Mission.MAX_REQUIRED_STAT;
+			techBar.fillAmount = currentTarget.StatRequirements.Tech/Mission.MAX_REQUIRED_STAT;
 
 			var recruitStats = currentTarget.GetStatTotals();
-			brawnTotalBar.fillAmount = recruitStats.Brawl/40f;
-			stealthTotalBar.fillAmount = recruitStats.Stealth/40f;
-			techTotalBar.fillAmount = recruitStats.Tech/40f;
+			brawnTotalBar.fillAmount = recruitStats.Brawl/Mission.MAX_REQUIRED_STAT;
+			stealthTotalBar.fillAmount = recruitStats.Stealth/Mission.MAX_REQUIRED_STAT;
+			techTotalBar.fillAmount = recruitStats.Tech/Mission.MAX_REQUIRED_STAT;
 		}
 
 		private void setRequiredItem() {
