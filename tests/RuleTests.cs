@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Heist.Tests
 {
-    /// <summary>The rules the jobs rest on, each through the game's own managers in the started scene.</summary>
+    /// <summary>The rules the features rest on, each through the game's own managers in the started scene.</summary>
     public class RuleTests : Play
     {
         static void Income(int amount) => PlayerAccountant.Instance.AddIncome(PlayerAccountant.IncomeTypes.Robbings, amount);

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Heist.Tests
 {
-    /// <summary>One test for each job the game offers, played through the start's scene.</summary>
-    public class JobTests : Play
+    /// <summary>One test for each feature of the game, played through the start's scene.</summary>
+    public class FeatureTests : Play
     {
         int MinutesOver(int frames)
         {
