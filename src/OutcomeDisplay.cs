@@ -72,7 +72,7 @@ namespace Heist
         void Start()
         {
             // GET THE OBJECTS WE NEED
-            Transform thingsToSet = transform.Find("Input").transform;
+            Transform thingsToSet = transform.Find("Input");
             // Find matches only direct children of "Input" by exact name, so a renamed or moved
             // child returns null and this line throws.
             recruitName = thingsToSet.Find("RecruitName").GetComponent<Text>();
